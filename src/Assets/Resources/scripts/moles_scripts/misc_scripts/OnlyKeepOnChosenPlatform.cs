@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class OnlyKeepOnChosenPlatform : MonoBehaviour 
+{
+	public enum KeepOnThisPlatform
+	{
+		iOS,
+		Android,
+		PC,
+	}	
+
+	public KeepOnThisPlatform selectedPlatform;
+
+	void Start () 
+	{
+		if(selectedPlatform == KeepOnThisPlatform.Android)
+		{
+			//keep on this platform
+		}
+		else
+		{
+			Destroy(gameObject);
+		}
+	}
+}

@@ -1,0 +1,202 @@
+using System;
+using UnityEngine;
+
+public static class DogTags
+{
+    private static int dogTags;
+    private static int bootCampDogTags = 0;
+	
+	private static int permanentDogTags;
+
+    private static int maxCountInLevels = 3;
+
+    private static int[] dogTagsCountInLevel = { 1, 1, 2, 1, 3, 1, 3, 0, 2, 3, 3, 1, 1, 3, 3, 0, 2, 3, 3, 2, 1, 2, 3, 0, 2, 3, 1, 3, 2, 3, 3, 0, 0, 0, 0 };
+    private static bool[,] isCollectedDogTag = new bool[MenuProperties.MAXLEVELCOUNT, maxCountInLevels];
+    public static void AddDogTagToIsCollected(int levelNumber, int dogTagNumber)
+    {
+        if(levelNumber > 0 && levelNumber <= isCollectedDogTag.GetLength(0) && dogTagNumber >= 0 && dogTagNumber < maxCountInLevels)
+        {
+            isCollectedDogTag[levelNumber - 1, dogTagNumber] = true;
+        }
+    }
+
+    public static void SetAllIsCollectedDogTag(bool[][] isCollected)
+    {
+        isCollectedDogTag = new bool[MenuProperties.MAXLEVELCOUNT, maxCountInLevels];
+        for (int i = 0; i < MenuProperties.MAXLEVELCOUNT; i++)
+        {
+            for (int j = 0; j < maxCountInLevels; j++)
+            {
+                try
+                {
+                    isCollectedDogTag[i, j] = isCollected[i][j];
+                }catch(Exception)
+                { }
+            }
+        } 
+    }
+
+    public static void ResetIsCollectedDogTag()
+    {
+        isCollectedDogTag = new bool[MenuProperties.MAXLEVELCOUNT, maxCountInLevels];
+    }
+
+    public static bool[][] GetAllIsCollectedDogTag()
+    {
+        bool[][] result = new bool[MenuProperties.MAXLEVELCOUNT][];
+
+        for (int i = 0; i < MenuProperties.MAXLEVELCOUNT; i++)
+        {
+            result[i] = new bool[maxCountInLevels];
+            for (int j = 0; j < maxCountInLevels; j++)
+            {
+                result[i][j]= isCollectedDogTag[i , j];
+            }
+        }
+        return result;
+    } 
+
+    public static bool IsCollectedDogTag(int levelNumber, int dogTagNumber)
+    {
+        if (levelNumber > 0 && levelNumber <= isCollectedDogTag.GetLength(0) && dogTagNumber >= 0 && dogTagNumber < maxCountInLevels && isCollectedDogTag[levelNumber - 1, dogTagNumber])
+        {
+            return true;
+        }
+        return false;
+    }
+
+    public static int GetRemainingDogTagsInLevel(int levelNumber)
+    {
+        int count = 0;
+        if(levelNumber > 0 && levelNumber <= isCollectedDogTag.GetLength(0)) 
+        {
+            for(int i = 0; i < dogTagsCountInLevel[levelNumber-1] && i < maxCountInLevels;i++)
+            {
+                if(!isCollectedDogTag[levelNumber-1,i])
+                {
+                    count ++;
+                }
+            }
+        }
+        return count;
+    }
+
+    public static int GetDogTagsOriginalCountInLevel(int levelNumber)
+    {
+        if (levelNumber > 0 && levelNumber <= isCollectedDogTag.GetLength(0))
+        {
+            return dogTagsCountInLevel[levelNumber - 1];
+        }
+        return 0;
+    }
+
+    public static int GetDogTags()
+    {
+        if (Application.loadedLevelName == GameSettings.bootCampSceneName)
+        {
+            return bootCampDogTags;
+        }
+        return dogTags;
+    }
+
+    public static void AddDogTags(int amount)
+    {
+        if (Application.loadedLevelName == GameSettings.bootCampSceneName)
+        {
+            bootCampDogTags += amount;
+        }
+        else
+        {
+            dogTags += amount;
+        }
+    }
+
+    public static void ReduceDogTags(int amount)
+    {
+        if (Application.loadedLevelName == GameSettings.bootCampSceneName)
+        {
+            bootCampDogTags -= amount;
+        }
+        else
+        {
+            dogTags -= amount;
+        }
+    }
+
+    public static bool IsEnough(int amount)
+    {
+        if (Application.loadedLevelName == GameSettings.bootCampSceneName)
+        {
+            if (bootCampDogTags >= amount)
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+        else
+        {
+            if (dogTags >= amount)
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+    }
+
+    public static void SetDogTags(int amount)
+    {
+        dogTags = amount;
+    }
+
+	
+	public static int GetPermanentDogTags()
+	{
+		return permanentDogTags;
+	}
+	
+	public static void AddPermanentDogTags(int amount)
+	{
+		permanentDogTags += amount;
+	}
+	
+	public static void SetPermanentDogTags(int amount)
+	{
+		permanentDogTags = amount;
+	}
+	
+	public static void ResetDogTagsToPermanentLevel()
+	{
+		dogTags = permanentDogTags;
+	}
+	
+	public static void ResetBootCampDogTags()
+    {
+        bootCampDogTags = 0;
+    }
+
+    public static int GetCollectedDogTagsCount()
+    {
+        int count = 0;
+        for (int i = 0; i < dogTagsCountInLevel.Length; i++)
+        {
+            count += GetRemainingDogTagsInLevel(i + 1);
+        }
+        return GetMaxCollectableDogTagsCount() - count;
+    }
+    public static int GetMaxCollectableDogTagsCount()
+    {
+        int count = 0;
+        for (int i = 0; i < dogTagsCountInLevel.Length; i++)
+        {
+            count += dogTagsCountInLevel[i];
+        }
+
+        return count;
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+[AddComponentMenu("Troopers/Animal/Chicken")]
+public class Chicken : AnimalBase {
+}

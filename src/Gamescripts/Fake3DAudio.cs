@@ -1,0 +1,35 @@
+using UnityEngine;
+
+[AddComponentMenu("Troopers/Misc/Fake3DAudio")]
+public class Fake3DAudio : MonoBehaviour {
+	
+	private Transform myTransform;
+	private Transform audioListener;
+	public bool useFake3DAudio = true;
+	public float fake3DAudioVolumeMax = 1f;
+	public float fake3DAudioDistanceMax = 75f;
+	
+	void Awake() {
+		myTransform = transform;
+	}
+	
+	void Start () {
+		if (LevelStatics.myMainCamera != null) {
+			AudioListenerMaker listenerMaker = LevelStatics.myMainCamera.transform.GetComponent<AudioListenerMaker>();
+			if (listenerMaker != null) {
+				audioListener = listenerMaker.GetAudioListener();
+			}
+		}
+		if (useFake3DAudio && myTransform.audio != null && myTransform.audio.isPlaying && audioListener != null) {
+			myTransform.audio.volume = fake3DAudioVolumeMax * (1f - (audioListener.position-myTransform.position).sqrMagnitude / (fake3DAudioDistanceMax * fake3DAudioDistanceMax));
+			myTransform.audio.volume *= GameSettings.audioEffectVolume;
+		}
+	}
+	
+	void Update () {
+		if (useFake3DAudio && myTransform.audio != null && myTransform.audio.isPlaying && audioListener != null) {
+			myTransform.audio.volume = fake3DAudioVolumeMax * (1f - (audioListener.position-myTransform.position).sqrMagnitude / (fake3DAudioDistanceMax * fake3DAudioDistanceMax));
+			myTransform.audio.volume *= GameSettings.audioEffectVolume;
+		}
+	}
+}

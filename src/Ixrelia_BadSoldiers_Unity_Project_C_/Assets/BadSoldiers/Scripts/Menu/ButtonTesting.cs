@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class ButtonTesting : MonoBehaviour {
+	
+	public GameObject particleButton;
+	public ParticleSystem ourparticle;
+	
+	// Use this for initialization
+	void Start () {
+		
+		//SetInputDelegates
+		particleButton.GetComponent<UIActionBtn>().AddInputDelegate(CellButtonDelegate);
+		StopEmitter();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	
+	//ButtonFunctions
+	void CellButtonDelegate(ref POINTER_INFO ptr)
+	{
+		if (ptr.evt == POINTER_INFO.INPUT_EVENT.PRESS)
+		{
+			StartEmitter();
+		}
+		else if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP || ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE || ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE_OFF)
+		{
+			StopEmitter();
+		}
+	}
+	
+	public void StartEmitter()
+	{
+		ourparticle.Play();
+	}
+	
+	public void StopEmitter()
+	{
+		ourparticle.Stop();
+		ourparticle.Clear();
+	}
+}

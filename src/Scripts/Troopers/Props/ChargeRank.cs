@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ChargeRank : MonoBehaviour
+{
+	public ChargeRank ()
+	{
+	}
+	
+	void Start () {
+		
+	}
+	
+	private void ClosePanel(){
+		GameObject.Destroy(this.gameObject);
+	}
+	
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+[AddComponentMenu("Troopers/Misc/AudioButtonVolume")]
+public class AudioButtonVolume : MonoBehaviour {
+	
+	// Use this for initialization
+	void Awake ()
+	{
+		if(audio != null)
+		{
+			audio.volume *= GameSettings.audioEffectVolume;
+			audio.Play();
+		}		
+	}
+	
+	void Start () 
+	{
+		if(audio != null)
+		{
+			Destroy(gameObject, audio.clip.length * 2);
+		}
+	}
+}

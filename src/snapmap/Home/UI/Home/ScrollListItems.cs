@@ -1,0 +1,18 @@
+using UnityEngine;
+using P31RestKit;
+using SimpleJSON;
+
+public class ScrollListItems : MonoBehaviour {
+	
+	public GameObject itemObj;
+	
+	void Start () {
+		
+		UIScrollList scrollList= transform.GetComponent<UIScrollList>();
+		
+	}
+	
+	void Update () {
+	
+	}
+}
