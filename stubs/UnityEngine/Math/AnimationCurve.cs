@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AnimationCurve (Unity 4): sorted keys evaluated by cubic Hermite between keys, clamped outside the key range.
+// Stand-in for UnityEngine.AnimationCurve (Unity 4): sorted keys evaluated by cubic Hermite between keys; outside the key range clamped, or looped / ping-ponged per pre/postWrapMode.
 using System;
 using System.Collections.Generic;
 
@@ -8,6 +8,8 @@ namespace UnityEngine
 	public sealed class AnimationCurve
 	{
 		List<Keyframe> m_Keys = new List<Keyframe>();
+		WrapMode m_PreWrapMode = WrapMode.ClampForever;
+		WrapMode m_PostWrapMode = WrapMode.ClampForever;
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
@@ -29,13 +31,24 @@ namespace UnityEngine
 		public Keyframe this[int index] { get { return m_Keys[index]; } }
 
 		public int length { get { return m_Keys.Count; } }
+		public WrapMode preWrapMode { get { return m_PreWrapMode; } set { m_PreWrapMode = value; } }
+		public WrapMode postWrapMode { get { return m_PostWrapMode; } set { m_PostWrapMode = value; } }
 
 		public float Evaluate(float time)
 		{
 			int count = m_Keys.Count;
 			if (count == 0) return 0f;
-			if (count == 1 || time <= m_Keys[0].time) return m_Keys[0].value;
-			if (time >= m_Keys[count - 1].time) return m_Keys[count - 1].value;
+			if (count == 1) return m_Keys[0].value;
+			float begin = m_Keys[0].time;
+			float end = m_Keys[count - 1].time;
+			if (end > begin)
+			{
+				WrapMode mode = time < begin ? m_PreWrapMode : time > end ? m_PostWrapMode : WrapMode.ClampForever;
+				if (mode == WrapMode.Loop) time = begin + Mathf.Repeat(time - begin, end - begin);
+				else if (mode == WrapMode.PingPong) time = begin + Mathf.PingPong(time - begin, end - begin);
+			}
+			if (time <= begin) return m_Keys[0].value;
+			if (time >= end) return m_Keys[count - 1].value;
 			int i = 0;
 			while (i < count - 2 && time >= m_Keys[i + 1].time) i++;
 			Keyframe lhs = m_Keys[i];
