@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class CharacterEnemy : CharacterBase {
+	protected const float TAU = 2 * Mathf.PI;
 	
 	public bool isObserving = false;
 	public bool isPatrolling = false;
@@ -389,7 +390,7 @@ public class CharacterEnemy : CharacterBase {
 					AchievementAgent.IncreaseAndCheck(AchievementAgent.AchievementType.ROCKETMAN);
 				}
 				//grenadier
-				else if(damageType == CountAreaDamage.DamageType.Soldier && !MenuProperties.nextMissionIsZombie){
+				else if(damageType == CountAreaDamage.DamageType.Grenade && !MenuProperties.nextMissionIsZombie){
 					AchievementAgent.IncreaseAndCheck(AchievementAgent.AchievementType.GRENADIER);
 				}
 				else if(damageType == CountAreaDamage.DamageType.SoldierAirStrike && !MenuProperties.nextMissionIsZombie){

@@ -373,7 +373,7 @@ public class CameraFollowTargetInStart : MonoBehaviour
         Destroy(transform.gameObject);
     }
 
-    public void EndFollow(float seconds)
+    public void EndFollow(float seconds = 0.0f)
     {
         if (seconds == 0.0f)
         {

@@ -311,7 +311,7 @@ public static class SoldierStorage
     public static void AddXPToActiveSoldiers(float amount)
     {
         // changed NOT to give xp in training
-        if (LevelStatics.gameMode == GameSettings.GameModes.Campaign && MenuProperties.isSingleMission == false && MenuProperties.isNextMissionTutorial == false && activeSoldiers != null && activeSoldiers.Length > 0)
+        if (LevelStatics.gameMode == GameSettings.GameMode.Mission && MenuProperties.isSingleMission == false && MenuProperties.isNextMissionTutorial == false && activeSoldiers != null && activeSoldiers.Length > 0)
         {
             for (int index = 0; index < activeSoldiers.Length; index++)
             {

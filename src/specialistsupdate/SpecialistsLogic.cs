@@ -129,7 +129,7 @@ public class SpecialistsLogic : MonoBehaviour
 		{
 			if (SquadLogic.GetInstance().grooveID == i)
 			{
-				if (SpecialData.GetInstance().spGroove[i].type != PlayerPurchasedStuff.ItemType.undefined)
+				if (SpecialData.GetInstance().spGroove[i].type != PlayerPurchasedStuff.ItemType.empty)
 				{
 					selectedItem = SpecialData.GetInstance().spGroove[i].type;
 				}
@@ -410,7 +410,7 @@ public class SpecialistsLogic : MonoBehaviour
             }
             else
             {
-                ShopInventory.setRebuyItem(shopItem.GetItemName(), this, "BuySelectedCP", value);
+                ShopInventory.setRebuyItem(shopItem.GetItemName(), this, "BuySelectedCP", value, false);
             }
 		}
 	}

@@ -75,7 +75,7 @@ public class CharacterSoldier : CharacterBase
 		}
 		if(myTag == Blink.MyTags.Soldier)
 		{
-			if(WeaponsManager.EquipWeapons != WeaponsManager.WeaponsType.NONE &&!isSpecialist)
+			if(WeaponsManager.EquipWeapons != WeaponsManager.WeaponsType.None &&!isSpecialist)
 			{
 				WeaponEquip.SetWeaponProperty(this);
 			}

@@ -74,7 +74,7 @@ public static class Functions {
 		return tempIndex;
 	}
 	
-	public static string GetSpaceToCPAmount(string tempString) {
+	public static string GetSpaceToCPAmount(this string tempString) {
 		
 		string tempVar = string.Empty;
 		int tempCounter = 0;
@@ -89,7 +89,7 @@ public static class Functions {
 		return tempVar;
 	}
 	
-	public static string GetSpaceToCPAmountGame(string tempString) {
+	public static string GetSpaceToCPAmountGame(this string tempString) {
 		
 		string tempVar = string.Empty;
 		int tempCounter = 0;

@@ -324,6 +324,7 @@ public static class MenuProperties
     /// </summary>
     public static int TrialType = 0;
     public static bool HaveShowSevenday = false;
+    public static bool HaveShowGumi = false;
     public static bool HaveShowGalnovo = false;
 	
 	/// <summary>

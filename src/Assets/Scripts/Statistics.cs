@@ -84,7 +84,7 @@ public static class Statistics
 	private static string EventSubID = Event_Null;
 	private static string EventParam = "";
 
-	public static void sendSuc(string MainID,string SubID,string Param3)
+	public static void sendSuc(string MainID,string SubID,string Param3 = "")
 	{
 		sendMessage(MainID,SubID,"",Success,Param3);
 	}

@@ -22,7 +22,7 @@ public class ShopItem : ItemBase
     bool doesHaveParent;
 	
 	public ShopItem (ItemName name, ItemCategory category, bool consumable, int max, int current, string descId,
-		int cps, int medals, bool locked, bool available, string link, float RMB = 0) : base (name, category, consumable, max, current, descId)
+		int cps, int medals, bool locked, bool available, string link = "", float RMB = 0) : base (name, category, consumable, max, current, descId)
     {
         itemPrice.cpPrice = cps;
         itemPrice.medalPrice = medals;

@@ -174,7 +174,7 @@ public class ItemShopScript : MonoBehaviour
 			TalkingDataGA.OnEvent(TextManager.GetText("STATISTICS_BUYITEM")+"_"+si.GetItemNameAsString(),parameters);
 			}
 		} else {
-			ShopInventory.setRebuyItem (si.GetItemName (), this, "BuySelectedMedal",parmStr);
+			ShopInventory.setRebuyItem (si.GetItemName (), this, "BuySelectedMedal",parmStr,true);
 		}
 	}
 

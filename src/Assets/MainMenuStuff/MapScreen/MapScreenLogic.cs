@@ -396,7 +396,7 @@ public class MapScreenLogic : MonoBehaviour {
 	private void HandleSecondaryObjectives(int mission) {
 		string secondaryObjectives = string.Empty;
 		SecondaryMissions.SecondaryLevelEndModes[] modes = SecondaryMissions.GetLevelSecondaryMissions(mission);
-		if (modes.Length == 1 && modes[0] == SecondaryMissions.SecondaryLevelEndModes.LogisticsMode) {
+		if (modes.Length == 1 && modes[0] == SecondaryMissions.SecondaryLevelEndModes.NONE) {
 			SecondaryObjectiveTitle.renderer.enabled = false;
 			SecondaryObjectiveBody.renderer.enabled = false;
 			bonusObjectivesText.renderer.enabled = false;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Pathfinding;
 
 [AddComponentMenu("Troopers/Animal/AngryChicken")]
 public class AngryChicken : AnimalBase {

@@ -147,7 +147,7 @@ public class InGameMapMenu : MonoBehaviour
         string[] secondaries = SecondaryMissions.GetLevelSecondaryMissionTexts(levelNumber);
         if (secondaries.Length > 0)
         {
-            if (secondaryLevelEndModes[0] == SecondaryMissions.SecondaryLevelEndModes.None)
+            if (secondaryLevelEndModes[0] == SecondaryMissions.SecondaryLevelEndModes.NONE)
             {
                 firstBonusObjectiveText.GetComponent<SpriteText>().Text = String.Empty;
                 bonusObjectiveText.GetComponent<SpriteText>().Text = String.Empty;
@@ -168,7 +168,7 @@ public class InGameMapMenu : MonoBehaviour
         {
             switch (secondaryLevelEndModes[0])
             {
-                case SecondaryMissions.SecondaryLevelEndModes.None:
+                case SecondaryMissions.SecondaryLevelEndModes.NONE:
                     firstBonusObjectiveText.Find("Indicator").renderer.enabled = false;
                     break;
                 default:

@@ -11,7 +11,7 @@ public static class UseCommandPoints {
 		return (getPrice(itemToCheck) <= CommandPoints.GetCommandPoints());
 	}
 	
-	public static bool buyItem(ItemBase.ItemName item ,bool isInGamePurchase){
+	public static bool buyItem(ItemBase.ItemName item ,bool isInGamePurchase = true){
 		if(enougCP(item)){
 			CommandPoints.ReduceCommandPoints(getPrice(item));
 			return true;

@@ -144,7 +144,7 @@ public class UniformsTsLogic : MonoBehaviour
 		}
 		else
 		{
-			ShopInventory.setRebuyItem(shopItem.GetItemName(),this,"BuySelectedCP",saler);
+			ShopInventory.setRebuyItem(shopItem.GetItemName(),this,"BuySelectedCP",saler,false);
 		}
 	}
 

@@ -424,7 +424,7 @@ public class SquadLogic : MonoBehaviour {
 
 	public void ResetSpecialistData(){
 		PlayerPurchasedStuff.ItemType specialType = SpecialData.GetInstance().GetEquipSpecialist();
-		if(specialType != PlayerPurchasedStuff.ItemType.Invalid){
+		if(specialType != PlayerPurchasedStuff.ItemType.empty){
 			GetSpecialist(specialType);
 		}else{
 			UndateSpecial();
@@ -1369,7 +1369,7 @@ public class SquadLogic : MonoBehaviour {
 					unlockBt[i].gameObject.SetActive(false);
 					changeBt[i].gameObject.SetActive(false);				
 				}
-				else if (SpecialData.GetInstance().spGroove[i].type == PlayerPurchasedStuff.ItemType.Invalid)
+				else if (SpecialData.GetInstance().spGroove[i].type == PlayerPurchasedStuff.ItemType.empty)
 				{
 					lockInfo[i].gameObject.SetActive(false);
 					unlockInfo[i].gameObject.SetActive(true);
