@@ -28,7 +28,12 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class AnimationState
+	public class TrackedReference
+	{
+		public static implicit operator bool(TrackedReference exists) { return !ReferenceEquals(exists, null); }
+	}
+
+	public sealed class AnimationState : TrackedReference
 	{
 		public AnimationClip clip;
 		public string name;

@@ -86,7 +86,8 @@ namespace UnityEngine
 		public string error { get { return isDone ? errorValue : null; } }
 		public string text { get { return isDone && body != null ? System.Text.Encoding.UTF8.GetString(body) : ""; } }
 		public byte[] bytes { get { return isDone && body != null ? body : new byte[0]; } }
-		public byte[] data { get { return bytes; } }
+		[Obsolete("Please use WWW.text instead")]
+		public string data { get { return text; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public Texture2D texture { get { return new Texture2D(1, 1); } }
 		public void Dispose() { }
