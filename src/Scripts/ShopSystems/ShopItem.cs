@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using ItemName = ItemBase.ItemName;
 using ItemCategory = ItemBase.ItemCategory;
-using Holoville.HOTween;
 
 public class ShopItem : ItemBase
 {

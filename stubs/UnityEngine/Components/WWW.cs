@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.WWW (Unity 4): a real HTTP request. The game's URLs are placeholders: a
-// setting (Redirect) points each at an address on this machine; a URL with no setting is refused
-// without leaving the machine, as an unreachable server would be.
+// setting (Redirect) points each at an address on this machine; a URL with no setting, or pointed
+// elsewhere, and CreakPro's licence server always, are refused without leaving the machine.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -47,13 +47,16 @@ namespace UnityEngine
 			}
 		}
 
+		// CreakPro's licence server (its MD5 list) refuses every request: no setting redirects it.
+		const string LicenceServer = "http://verify.example:8080/";
+
 		static string Target(string url)
 		{
+			if (url.StartsWith(LicenceServer, StringComparison.Ordinal)) return null;
 			foreach (KeyValuePair<string, string> kv in Redirect)
-				if (url.StartsWith(kv.Key, StringComparison.Ordinal)) return kv.Value + url.Substring(kv.Key.Length);
+				if (url.StartsWith(kv.Key, StringComparison.Ordinal)) { url = kv.Value + url.Substring(kv.Key.Length); break; }
 			Uri u;
-			if (Uri.TryCreate(url, UriKind.Absolute, out u) && u.IsLoopback) return url;
-			return null;
+			return Uri.TryCreate(url, UriKind.Absolute, out u) && u.IsLoopback ? url : null;
 		}
 
 		public bool isDone
@@ -86,7 +89,7 @@ namespace UnityEngine
 		public string error { get { return isDone ? errorValue : null; } }
 		public string text { get { return isDone && body != null ? System.Text.Encoding.UTF8.GetString(body) : ""; } }
 		public byte[] bytes { get { return isDone && body != null ? body : new byte[0]; } }
-		public byte[] data { get { return bytes; } }
+		public string data { get { return text; } }	// Unity 4: the obsolete name of text
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public Texture2D texture { get { return new Texture2D(1, 1); } }
 		public void Dispose() { }

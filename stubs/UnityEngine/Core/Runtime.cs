@@ -54,6 +54,7 @@ namespace UnityEngine.StandIn
 			Input.ResetAll();
 			Application.ResetState();
 			PlayerPrefs.DeleteAll();
+			Device.Reset();
 		}
 
 		// ---------- objects ----------
@@ -554,6 +555,7 @@ namespace UnityEngine.StandIn
 			FrameCount++;
 			Time.Advance(seconds);
 			Input.BeginFrame();
+			Device.Deliver();
 			List<Behaviour> live = LiveBehaviours();
 			foreach (Behaviour b in live)
 				if (!b.started && b.isActiveAndEnabled)

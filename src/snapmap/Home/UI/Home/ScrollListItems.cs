@@ -1,6 +1,4 @@
 using UnityEngine;
-using P31RestKit;
-using SimpleJSON;
 
 public class ScrollListItems : MonoBehaviour {
 	
