@@ -69,8 +69,14 @@ namespace UnityEngine
 			return new List<FrameInput>(queued)[ahead];
 		}
 
-		/// <summary>Presses a key for the next frame.</summary>
-		public static void PressKey(KeyCode key) { Frame(0).keys.Add(key); }
+		/// <summary>Presses a key for the next frame. An Android phone (the game's target) has only its
+		/// Back (Escape) and Menu keys: any other key is refused there (false).</summary>
+		public static bool PressKey(KeyCode key)
+		{
+			if (Application.platform == RuntimePlatform.Android && key != KeyCode.Escape && key != KeyCode.Menu) return false;
+			Frame(0).keys.Add(key);
+			return true;
+		}
 
 		/// <summary>A tap at screen point (x, y): the finger is down in the next frame and up in the one after.</summary>
 		public static void Tap(float x, float y)
