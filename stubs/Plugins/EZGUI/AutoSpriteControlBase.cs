@@ -1,0 +1,73 @@
+// Replacement for the EZ GUI asset: AutoSpriteControlBase, the base of the clickable controls. Click()
+// is the host's tap: PRESS then TAP go to the input delegates and to the scroll list holding the
+// control, and on TAP the method named in methodToInvoke is invoked on scriptWithMethodToInvoke.
+using UnityEngine;
+
+[RequireComponent(typeof(MeshRenderer))]
+public abstract class AutoSpriteControlBase : MonoBehaviour, IUIObject
+{
+	public float width;
+	public float height;
+	public Color color = Color.white;
+	public Camera renderCamera;
+	public MonoBehaviour scriptWithMethodToInvoke;
+	public string methodToInvoke = "";
+	protected EZInputDelegate inputDelegate;
+
+	public Color Color
+	{
+		get { return color; }
+		set { SetColor(value); }
+	}
+
+	public Vector3 TopLeft { get { return new Vector3(-width * 0.5f, height * 0.5f, 0f); } }
+	public Vector3 BottomRight { get { return new Vector3(width * 0.5f, -height * 0.5f, 0f); } }
+
+	protected virtual bool IsDisabled { get { return false; } }
+
+	protected virtual void Start()
+	{
+		if (renderCamera == null) renderCamera = Camera.main;
+	}
+
+	public void SetColor(Color c)
+	{
+		color = c;
+	}
+
+	public void AddInputDelegate(EZInputDelegate del)
+	{
+		inputDelegate += del;
+	}
+
+	public void RemoveInputDelegate(EZInputDelegate del)
+	{
+		inputDelegate -= del;
+	}
+
+	public void Click()
+	{
+		if (!enabled || !gameObject.activeInHierarchy || IsDisabled) return;
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.evt = POINTER_INFO.INPUT_EVENT.PRESS;
+		OnInput(ref ptr);
+		ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
+		OnInput(ref ptr);
+	}
+
+	protected virtual void OnInput(ref POINTER_INFO ptr)
+	{
+		if (inputDelegate != null) inputDelegate(ref ptr);
+		for (Transform t = transform.parent; t != null; t = t.parent)
+		{
+			UIScrollList list = t.GetComponent<UIScrollList>();
+			if (list != null)
+			{
+				list.OnInput(ref ptr);
+				break;
+			}
+		}
+		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP && scriptWithMethodToInvoke != null && !string.IsNullOrEmpty(methodToInvoke))
+			scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
+	}
+}
