@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		bool enabledValue = true;
 		Material[] sharedMaterialsValue = new Material[0];
-		bool instanced;
+		[System.NonSerialized] bool instanced;
 		public bool castShadows;
 		public bool receiveShadows;
 		public int lightmapIndex = -1;
