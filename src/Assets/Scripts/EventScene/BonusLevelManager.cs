@@ -7,7 +7,7 @@ public class BonusLevelManager : MonoBehaviour
 	public static bool isShowActivity = false;
 	public static BonusLevelData bonusLevelData; //存储外部数据的结构体
 	public static int AddMaxUpper = 2; //购买月卡赠送的次数
-	public MapLevelSelectLogic activityLevel;
+	public MapLevelSelect activityLevel;
 	private Transform myTransform;
 
 	private static int AddMaxUpperTemp;
@@ -16,7 +16,7 @@ public class BonusLevelManager : MonoBehaviour
 
 	void Start()
 	{
-		activityLevel = transform.GetComponent<MapLevelSelectLogic>();
+		activityLevel = transform.GetComponent<MapLevelSelect>();
 		myTransform = transform;
  	}
 	

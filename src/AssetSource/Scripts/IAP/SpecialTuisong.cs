@@ -1,0 +1,10 @@
+using UnityEngine;
+
+// The specialist offer popup (Resources "Specialist/SpecialistTuisong...").
+public class SpecialTuisong : MonoBehaviour
+{
+	public void Close()
+	{
+		Destroy(gameObject);
+	}
+}
