@@ -1,0 +1,4 @@
+public static class ChargeRankAward
+{
+	public static int[] getServerRank = new int[3];
+}

@@ -1,0 +1,6 @@
+public enum rankinfo
+{
+	none,
+	id,
+	money
+}

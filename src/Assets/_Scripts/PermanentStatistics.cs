@@ -1,0 +1,82 @@
+public static class PermanentStatistics
+{
+	public static int civilianKillCount;
+	public static int soldierKillCount;
+	public static int civilianBuildingsDestroyCount;
+	public static int animalKillCount;
+	public static int hostageKillCount;
+	public static int enemyRookieKillCount;
+	public static int enemyKillCount;
+	public static int specialEnemyKillCount;
+	public static int enemyGeneralKillCount;
+	public static int enemySuicideKillCount;
+	public static int enemySniperKillCount;
+	public static int enemyJuggernautKillCount;
+	public static int enemyLightVehicleDestroyedCount;
+	public static int enemyHeavyVehicleDestroyedCount;
+	public static int enemyBarrackDestroyedCount;
+	public static int enemyTowerDestroyedCount;
+	public static int enemyBunkerDestroyedCount;
+	public static int enemyRadioTowerDestroyedCount;
+	public static int enemyMissilesDestroyedCount;
+	public static int enemyRadarDestroyedCount;
+	public static int enemyOiltankDestroyedCount;
+	public static int intelligenceGatheredCount;
+	public static int smallDogTagsGatheredCount;
+	public static int cardGatheredCount;
+	public static int wmdGatheredCount;
+	public static int snowmanGatheredCount;
+	public static int dropIntelligenceGatheredCount;
+	public static int enemyGrenadierKillCount;
+	public static int enemyFlamerKillCount;
+	public static int enemyBTRDestroyedCount;
+	public static int enemyVanDestroyedCount;
+	public static int enemyMigDestroyedCount;
+	public static int enemyTrainContainerDestroyedCount;
+	public static int enemyChemicalContainerDestroyedCount;
+	public static int enemyGatlingGunnerKillCount;
+	public static int superiorEnemyKillCount;
+	public static int bulletsShot;
+	public static int bulletsHitToEnemies;
+	public static float walkingDistance;
+
+	public static void IncreaseOldValues(int civilianKillCount, int soldierKillCount, int civilianBuildingsDestroyCount, int animalKillCount, int hostageKillCount, int enemyRookieKillCount, int enemyKillCount, int specialEnemyKillCount, int enemyGeneralKillCount, int enemySuicideKillCount, int enemySniperKillCount, int enemyJuggernautKillCount, int enemyLightVehicleDestroyedCount, int enemyHeavyVehicleDestroyedCount, int enemyBarrackDestroyedCount, int enemyTowerDestroyedCount, int enemyBunkerDestroyedCount, int enemyRadioTowerDestroyedCount, int enemyMissilesDestroyedCount, int enemyRadarDestroyedCount, int enemyOiltankDestroyedCount, int intelligenceGatheredCount, int smallDogTagsGatheredCount, int cardGatheredCount, int wmdGatheredCount, int snowmanGatheredCount, int dropIntelligenceGatheredCount, int enemyGrenadierKillCount, int enemyFlamerKillCount, int enemyBTRDestroyedCount, int enemyVanDestroyedCount, int enemyMigDestroyedCount, int enemyTrainContainerDestroyedCount, int enemyChemicalContainerDestroyedCount, int enemyGatlingGunnerKillCount, int superiorEnemyKillCount)
+	{
+		PermanentStatistics.civilianKillCount += civilianKillCount;
+		PermanentStatistics.soldierKillCount += soldierKillCount;
+		PermanentStatistics.civilianBuildingsDestroyCount += civilianBuildingsDestroyCount;
+		PermanentStatistics.animalKillCount += animalKillCount;
+		PermanentStatistics.hostageKillCount += hostageKillCount;
+		PermanentStatistics.enemyRookieKillCount += enemyRookieKillCount;
+		PermanentStatistics.enemyKillCount += enemyKillCount;
+		PermanentStatistics.specialEnemyKillCount += specialEnemyKillCount;
+		PermanentStatistics.enemyGeneralKillCount += enemyGeneralKillCount;
+		PermanentStatistics.enemySuicideKillCount += enemySuicideKillCount;
+		PermanentStatistics.enemySniperKillCount += enemySniperKillCount;
+		PermanentStatistics.enemyJuggernautKillCount += enemyJuggernautKillCount;
+		PermanentStatistics.enemyLightVehicleDestroyedCount += enemyLightVehicleDestroyedCount;
+		PermanentStatistics.enemyHeavyVehicleDestroyedCount += enemyHeavyVehicleDestroyedCount;
+		PermanentStatistics.enemyBarrackDestroyedCount += enemyBarrackDestroyedCount;
+		PermanentStatistics.enemyTowerDestroyedCount += enemyTowerDestroyedCount;
+		PermanentStatistics.enemyBunkerDestroyedCount += enemyBunkerDestroyedCount;
+		PermanentStatistics.enemyRadioTowerDestroyedCount += enemyRadioTowerDestroyedCount;
+		PermanentStatistics.enemyMissilesDestroyedCount += enemyMissilesDestroyedCount;
+		PermanentStatistics.enemyRadarDestroyedCount += enemyRadarDestroyedCount;
+		PermanentStatistics.enemyOiltankDestroyedCount += enemyOiltankDestroyedCount;
+		PermanentStatistics.intelligenceGatheredCount += intelligenceGatheredCount;
+		PermanentStatistics.smallDogTagsGatheredCount += smallDogTagsGatheredCount;
+		PermanentStatistics.cardGatheredCount += cardGatheredCount;
+		PermanentStatistics.wmdGatheredCount += wmdGatheredCount;
+		PermanentStatistics.snowmanGatheredCount += snowmanGatheredCount;
+		PermanentStatistics.dropIntelligenceGatheredCount += dropIntelligenceGatheredCount;
+		PermanentStatistics.enemyGrenadierKillCount += enemyGrenadierKillCount;
+		PermanentStatistics.enemyFlamerKillCount += enemyFlamerKillCount;
+		PermanentStatistics.enemyBTRDestroyedCount += enemyBTRDestroyedCount;
+		PermanentStatistics.enemyVanDestroyedCount += enemyVanDestroyedCount;
+		PermanentStatistics.enemyMigDestroyedCount += enemyMigDestroyedCount;
+		PermanentStatistics.enemyTrainContainerDestroyedCount += enemyTrainContainerDestroyedCount;
+		PermanentStatistics.enemyChemicalContainerDestroyedCount += enemyChemicalContainerDestroyedCount;
+		PermanentStatistics.enemyGatlingGunnerKillCount += enemyGatlingGunnerKillCount;
+		PermanentStatistics.superiorEnemyKillCount += superiorEnemyKillCount;
+	}
+}

@@ -1,0 +1,5 @@
+public enum panelType
+{
+	DailyPanel,
+	WeeklyPanel
+}

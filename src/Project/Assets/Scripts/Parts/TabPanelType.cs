@@ -1,0 +1,7 @@
+public enum TabPanelType
+{
+	none,
+	SignInTab,
+	ActivityTab,
+	ZombieRankPanel
+}

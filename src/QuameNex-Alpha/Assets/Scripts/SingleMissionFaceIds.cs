@@ -1,0 +1,7 @@
+public static class SingleMissionFaceIds
+{
+	public static void ResetSingleMissionFaceIds()
+	{
+		GameSettings.faceIdCurrent = 1;
+	}
+}
