@@ -8,10 +8,10 @@ using System.Collections.Generic;
 [AddComponentMenu("Troopers/Zombie/ZombieEndCheck")]
 public class ZombieEndCheck : MonoBehaviour
 {
-	public Transform[] waves;
+	public Transform[] waves = new Transform[0];
 	public float timeBetweenWaves = 5.0f;
-	public SwapPoint[] swapPoints;
-	public Transform[] airDropPoints;
+	public SwapPoint[] swapPoints = new SwapPoint[0];
+	public Transform[] airDropPoints = new Transform[0];
 	public float airDropCooldown = 30.0f;
 	public GameObject levelEndLoseAudio;
 	public float checkCooldown = 0.5f;

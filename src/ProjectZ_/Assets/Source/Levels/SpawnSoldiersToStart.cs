@@ -112,7 +112,7 @@ public class SpawnSoldiersToStart : MonoBehaviour
 				}
 			}
 			Health health = soldier.GetComponent<Health>();
-			if(health != null && soldierData[i].hp > 0)
+			if(health != null)
 			{
 				health.SetHitPoints(soldierData[i].hp);
 			}

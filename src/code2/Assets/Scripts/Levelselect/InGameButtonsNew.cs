@@ -15,7 +15,7 @@ public class InGameButtonsNew : MonoBehaviour
 		ShowNothing
 	}
 	
-	public Transform[] buttons;
+	public Transform[] buttons = new Transform[0];
 	public Transform bazookaButton;
 	public Transform mapButton;
 	public Transform paratrooperQuickBuyButton;
