@@ -145,7 +145,7 @@ public class AddUpPayItem : MonoBehaviour
     void Awake()
     {
         int Today = int.Parse(transform.parent.parent.name.Replace("ItemContainer", string.Empty));
-        int Today2 = 0;
+        int Today2 = 1;
         foreach (KeyValuePair<int, ParametDara> XXXD in RechargeRewards)
         {
             if (Today == Today2) addUpPayValue = XXXD.Key;

@@ -18,7 +18,16 @@ public class BonusLevelManager : MonoBehaviour
 	{
 		activityLevel = transform.GetComponent<MapLevelSelect>();
 		myTransform = transform;
+		AndroidToU3DUIMsgCtrl.OnRecivedata += BonusDataRecivedata;
+		MM.sendMessage(MM.MSG_ID_GetBonusModeData, string.Empty);
  	}
+
+	void BonusDataRecivedata(string data, int type)
+	{
+		if (type != MM.MSG_ID_GetBonusModeData) return;
+		AndroidToU3DUIMsgCtrl.OnRecivedata -= BonusDataRecivedata;
+		SetBonusLevelData(data);
+	}
 	
 	void Update()
 	{

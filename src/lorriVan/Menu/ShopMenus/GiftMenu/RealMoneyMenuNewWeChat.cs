@@ -373,7 +373,7 @@ public class RealMoneyMenuNewWeChat : MonoBehaviour {
         }
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         MM.nPayType = 0;
     }
