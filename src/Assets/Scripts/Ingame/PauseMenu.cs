@@ -88,6 +88,7 @@ public class PauseMenu : MonoBehaviour
     public void HidePauseMenu()
     {
         isPauseMenuShowing = false;
+        PauseGame.Unpause();
         GameObject.FindGameObjectWithTag("Features").GetComponent<SoldierMove>().DoNotTakeNextTouch();
     }
 

@@ -73,7 +73,13 @@ public class InGameButtonsNew : MonoBehaviour
 	
 	public void HQButton()
 	{
-		ChangeStateTo(MenuProperties.nextMissionIsZombie ? InGameButtonState.ZombiePauseMenu : InGameButtonState.PauseMenu);
+		HQReminder hqReminder = GetComponentInChildren<HQReminder>();
+		if(hqReminder != null)
+		{
+			hqReminder.CheckAndDestroyHightlight();
+		}
+		bool isZombieHud = MenuProperties.nextMissionIsZombie || MenuProperties.currentLevelType == LevelType.BonusMode;
+		ChangeStateTo(isZombieHud ? InGameButtonState.ZombiePauseMenu : InGameButtonState.PauseMenu);
 	}
 	
 	public void MapButton()
