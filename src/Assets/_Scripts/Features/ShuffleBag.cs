@@ -2,12 +2,12 @@ using UnityEngine;
 using System.Collections.Generic;
 
 // A bag of values: Next() draws every value once in random order before the bag refills.
-public class ShuffleBag
+public class ShuffleBag<T>
 {
-	private List<float> data = new List<float>();
+	private List<T> data = new List<T>();
 	private int cursor = -1;
 	
-	public void Add(float item, int amount)
+	public void Add(T item, int amount)
 	{
 		for(int i = 0; i < amount; i++)
 		{
@@ -16,11 +16,11 @@ public class ShuffleBag
 		cursor = data.Count - 1;
 	}
 	
-	public float Next()
+	public T Next()
 	{
 		if(data.Count == 0)
 		{
-			return 0;
+			return default(T);
 		}
 		if(cursor < 1)
 		{
@@ -28,10 +28,18 @@ public class ShuffleBag
 			return data[0];
 		}
 		int grab = Random.Range(0, cursor + 1);
-		float item = data[grab];
+		T item = data[grab];
 		data[grab] = data[cursor];
 		data[cursor] = item;
 		cursor--;
 		return item;
 	}
+	
+	public void Clear()
+	{
+		data.Clear();
+		cursor = -1;
+	}
 }
+
+public class ShuffleBag : ShuffleBag<float> { }
