@@ -452,7 +452,7 @@ public class SpecialistsLogic : MonoBehaviour
                     break;
                 case 1:
                     medalAmount = SpecialData.GetInstance().spDic[selectedItem].sevenDayPrice;
-                    day = 3;
+                    day = 7;
                     break;
                 case 2:
                     medalAmount = SpecialData.GetInstance().spDic[selectedItem].thirtyDayPrice;

@@ -104,7 +104,7 @@ public class EquipmentTopBuy : MonoBehaviour {
 					}
 				} else {
 					Debug.Log("跳转到支付接口");
-					ShopInventory.setRebuyItem(item.GetItemName(), this,"doBuyAction",statisticsMark,true);
+					ShopInventory.setRebuyItem(item.GetItemName(), this,"doBuyAction",statisticsMark,true,1);
 				}
 			}else {
 				Debug.Log("已经是最高级");

@@ -85,7 +85,7 @@ public class UniformsTsLogic : MonoBehaviour
 			                TDGAItem.OnPurchase(TextManager.GetText("STATISTICS_BUYITEM")+"_"+shopItem.GetItemName(),1,shopItem.GetPrice().medalPrice);
 			                
 			                Dictionary<string,object> dict = new Dictionary<string,object>();
-			                dict.Add(TextManager.GetText("STATISTICS_NUM"),""+shopItem.GetPrice().medalPrice);
+			                dict.Add(TextManager.GetText("STATISTICS_PRICE_MEDALS"),""+shopItem.GetPrice().medalPrice);
 			                dict.Add(TextManager.GetText("STATISTICS_NUM"),1);
 			                
 			                TalkingDataGA.OnEvent(TextManager.GetText("STATISTICS_BUYITEM")+"_"+shopItem.GetItemNameAsString()+"_"
