@@ -23,7 +23,7 @@ public static class PlayerInventory
 		dictionary.Add(ItemBase.ItemName.GatlingGunnerSoldier, new ItemBase(ItemBase.ItemName.GatlingGunnerSoldier, ItemBase.ItemCategory.Specialist, false, 1, 0));
 		dictionary.Add(ItemBase.ItemName.CPx2, new ItemBase(ItemBase.ItemName.CPx2, ItemBase.ItemCategory.PermanentBoosts, false, 1, 0));
 		dictionary.Add(ItemBase.ItemName.XPx2, new ItemBase(ItemBase.ItemName.XPx2, ItemBase.ItemCategory.PermanentBoosts, false, 1, 0));
-		dictionary.Add(ItemBase.ItemName.Vip, new ItemBase(ItemBase.ItemName.Vip, ItemBase.ItemCategory.PermanentBoosts, false, 999, 0));
+		dictionary.Add(ItemBase.ItemName.Vip, new ItemBase(ItemBase.ItemName.Vip, ItemBase.ItemCategory.PermanentBoosts, false, 1, 0));
 		dictionary.Add(ItemBase.ItemName.UnlockSpecialists, new ItemBase(ItemBase.ItemName.UnlockSpecialists, ItemBase.ItemCategory.PermanentBoosts, false, 1, 0));
 		dictionary.Add(ItemBase.ItemName.ZombieUnlock, new ItemBase(ItemBase.ItemName.ZombieUnlock, ItemBase.ItemCategory.PermanentBoosts, false, 1, 0));
 		dictionary.Add(ItemBase.ItemName.SpecialPresent, new ItemBase(ItemBase.ItemName.SpecialPresent, ItemBase.ItemCategory.PermanentBoosts, false, 1, 0));

@@ -14,6 +14,7 @@ public class LoadingScreenLogic : MonoBehaviour {
 	void Start () 
 	{
 		UpdateRandomTip();
+		StartCoroutine(StartLevelLoad());
 	}
 
 	void UpdateRandomTip()
