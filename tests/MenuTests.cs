@@ -103,8 +103,7 @@ public class MenuTests : GameTest
 	public void ChineseDeviceLoadsTheChineseTextsAndFont()
 	{
 		Application.systemLanguage = SystemLanguage.Chinese;
-		TextAsset chinese = new TextAsset("OK=好");
-		Runtime.RegisterAsset("Languages/Chinese", chinese);
+		Runtime.RegisterAsset("Languages/Chinese", new TextAsset("OK=好"));
 		Runtime.RegisterAsset("Chinese/chinese", new TextAsset("font"));
 		HostRun.Scene("MainMenuNew");
 		HostRun.Lines("new Title", "add Title SpriteText", "add Title ChineseAssets", "frames 2");
