@@ -342,6 +342,11 @@ namespace UnityEngine.StandIn
 		{
 			MethodInfo m = FindMethod(target.GetType(), name, value, hasValue);
 			if (m == null) return false;
+			if (!hasValue && m.GetParameters().Length == 1)
+			{
+				Debug.LogError("Failed to call function " + name + " of class " + target.GetType().Name + "\nCalling function " + name + " with no parameters but the function requires 1.");
+				return true;
+			}
 			object[] args = m.GetParameters().Length == 0 ? new object[0] : new object[] { Coerce(value, m.GetParameters()[0].ParameterType) };
 			object result = Guard(target, m, args);
 			IEnumerator routine = result as IEnumerator;
