@@ -1,12 +1,12 @@
 public enum DataBaseType
 {
-	DATABASETYPE_Get_DayRank,
-	DATABASETYPE_Get_SumRank,
-	DATABASETYPE_Get_TopRank,
-	DATABASETYPE_Get_AwardConditions,
-	DATABASETYPE_Get_AwardHaveGet,
-	DATABASETYPE_Set_Name,
-	DATABASETYPE_SetRoomDayRank,
-	DATABASETYPE_SetRoomSumRank,
-	DATABASETYPE_Send_GiftRank_Day
+	DATABASETYPE_Get_DayRank = MM.MSG_ID_DailyRanking,
+	DATABASETYPE_Get_SumRank = MM.MSG_ID_TotalRanking,
+	DATABASETYPE_Get_TopRank = MM.MSG_ID_AllRankingData,
+	DATABASETYPE_Get_AwardConditions = MM.MSG_ID_PlayerAyerRanking,
+	DATABASETYPE_Get_AwardHaveGet = MM.MSG_ID_ZombieSubmitPoint,
+	DATABASETYPE_Set_Name = MM.MSG_ID_ZombieUpdateName,
+	DATABASETYPE_SetRoomDayRank = MM.MSG_ID_PlayerDailyRanking,
+	DATABASETYPE_SetRoomSumRank = MM.MSG_ID_PlayerTotalRanking,
+	DATABASETYPE_Send_GiftRank_Day = MM.MSG_ID_ZombieCheckAward
 }
