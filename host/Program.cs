@@ -251,32 +251,10 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 		}
 		Component c = Runtime.AddComponentWith(go, type, added =>
 		{
-			Serialized(added, 0);
 			foreach (KeyValuePair<MemberInfo, object> kv in before) SetMember(added, kv.Key, kv.Value);
 		});
 		if (c == null) throw new CommandError(className + " was not added");
 		foreach (KeyValuePair<MemberInfo, object> kv in after) SetMember(c, kv.Key, kv.Value);
-	}
-
-	// A scene gives the unset serialized strings, arrays, lists and [Serializable] objects of a script empty values.
-	static void Serialized(object o, int depth)
-	{
-		for (Type t = o.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t != typeof(object); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(AnyInstance))
-			{
-				if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(o) != null) continue;
-				Type ft = f.FieldType;
-				if (ft == typeof(string)) f.SetValue(o, "");
-				else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
-				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
-				else if (depth < 7 && ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !ft.IsGenericType && !typeof(Object).IsAssignableFrom(ft)
-					&& !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
-				{
-					object value = Activator.CreateInstance(ft);
-					Serialized(value, depth + 1);
-					f.SetValue(o, value);
-				}
-			}
 	}
 
 	static void Set(GameObject go, string member, string text)

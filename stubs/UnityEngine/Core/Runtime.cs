@@ -110,6 +110,7 @@ namespace UnityEngine.StandIn
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObjectValue = go;
+			if (!IsEngineType(type)) InitSerialized(c, 0);
 			go.components.Add(c);
 			if (init != null) init(c);
 			Behaviour b = c as Behaviour;
@@ -773,6 +774,28 @@ namespace UnityEngine.StandIn
 		}
 
 		static bool IsEngineType(Type t) { return t.Assembly == typeof(Object).Assembly; }
+
+		// As Unity's serializer does, a new script's unset serialized strings, arrays, lists and
+		// [Serializable] objects get empty values.
+		static void InitSerialized(object o, int depth)
+		{
+			for (Type t = o.GetType(); t != null && !IsEngineType(t) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(AllInstance | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(o) != null) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(o, "");
+					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+					else if (depth < 7 && ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !ft.IsGenericType && !typeof(Object).IsAssignableFrom(ft)
+						&& !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object value = Activator.CreateInstance(ft);
+						InitSerialized(value, depth + 1);
+						f.SetValue(o, value);
+					}
+				}
+		}
 
 		static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
 		{
