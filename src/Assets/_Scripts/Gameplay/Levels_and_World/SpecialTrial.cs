@@ -78,6 +78,7 @@ public class SpecialTrial : MonoBehaviour {
         SpawnSoldiersToStart.SetSpecialistSoldierData(trialSoldier.transform, 0, target.position, target.rotation);
         SpawnSoldiersToStart.SetStarsRelatedSettingsToSoldier(trialSoldier.transform, "machine_gunner");
 		SpawnSoldiersToStart.SetUpgradesToSoldier(trialSoldier.transform);
+		SpecialData.GetInstance().isMachineTrial = true;
         LocalDataManager.saveData<SpecialData>(SpecialData.GetInstance(), null);
         MenuProperties.TrialType = 1;
 		Destroy(gameObject);
@@ -95,6 +96,7 @@ public class SpecialTrial : MonoBehaviour {
         SpawnSoldiersToStart.SetSpecialistSoldierData(trialSoldier.transform, 0, target.position, target.rotation);
         SpawnSoldiersToStart.SetStarsRelatedSettingsToSoldier(trialSoldier.transform, "flamer");
 		SpawnSoldiersToStart.SetUpgradesToSoldier(trialSoldier.transform);
+		SpecialData.GetInstance().isFlamerTrial = true;
         LocalDataManager.saveData<SpecialData>(SpecialData.GetInstance(), null);
         MenuProperties.TrialType = 2;
         Destroy(gameObject);
