@@ -39,7 +39,6 @@ Commands, one a line (# starts a comment; quote values with spaces: name=""a b""
   trigger PATH OTHER [Enter|Stay|Exit]   OnTriggerXxx(OTHER's collider) to PATH's components
   collide PATH OTHER [Enter|Stay|Exit]   OnCollisionXxx(a Collision with OTHER's collider)
   show PATH | static TYPE.member[.member...] | prefs | help | quit
-  static TYPE.member VALUE    set a static field or property (what an earlier scene left, e.g. the menu's choices)
 Values: numbers, strings, true|false, enum names, vectors and colors 1,2,3[,4] (colors also by
 name), arrays a,b,c (a;b;c when the items are vectors), null, @path (the object, or the component
 of the field's type on it), @path:Class (that component), an AnimationClip or AudioClip NAME:LENGTH,
@@ -158,6 +157,7 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 			case "send":
 				Need(w, 3);
 				GameObject target = Find(w[1]);
+				if (Device.AnswersBilling(target.name, w[2])) throw new CommandError("the billing answer to " + w[1] + "." + w[2] + " comes from the device only");
 				if (w.Count == 3) target.SendMessage(w[2]);
 				else if (w.Count == 4 && !quoted[3]) target.SendMessage(w[2], Typed(w[3]));
 				else target.SendMessage(w[2], string.Join(" ", w.GetRange(3, w.Count - 3)));
@@ -174,11 +174,7 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 				else receiver.SendMessage("OnCollision" + phase, new Collision { collider = other }, SendMessageOptions.DontRequireReceiver);
 				return;
 			case "show": Need(w, 2); Show(Find(w[1])); return;
-			case "static":
-				Need(w, 2);
-				if (w.Count > 2) SetStatic(w[1], string.Join(" ", w.GetRange(2, w.Count - 2)));
-				else Console.WriteLine(w[1] + " = " + Format(Static(w[1]), 0));
-				return;
+			case "static": Need(w, 2); Console.WriteLine(w[1] + " = " + Format(Static(w[1]), 0)); return;
 			case "prefs":
 				List<KeyValuePair<string, object>> all = new List<KeyValuePair<string, object>>(PlayerPrefs.All());
 				all.Sort((a, b) => string.CompareOrdinal(a.Key, b.Key));
@@ -513,19 +509,6 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 			return value;
 		}
 		throw new CommandError("no TYPE.member in '" + expression + "'");
-	}
-
-	static void SetStatic(string expression, string text)
-	{
-		int dot = expression.LastIndexOf('.');
-		Type type = dot > 0 ? Runtime.FindType(expression.Substring(0, dot)) : null;
-		if (type == null) throw new CommandError("no TYPE.member in '" + expression + "'");
-		string name = expression.Substring(dot + 1);
-		FieldInfo f = type.GetField(name, AnyStatic);
-		PropertyInfo p = f == null ? type.GetProperty(name, AnyStatic) : null;
-		if (f == null && (p == null || p.GetSetMethod(true) == null)) throw new CommandError(type.Name + " has no settable static field or property '" + name + "'");
-		if (f != null) f.SetValue(null, Parse(text, f.FieldType));
-		else p.SetValue(null, Parse(text, p.PropertyType));
 	}
 
 	static object Get(object target, Type type, string name)

@@ -18,6 +18,8 @@ namespace UnityEngine.StandIn
 		// Every Java method called, as "method(arg, arg, ...)".
 		public static readonly List<string> Calls = new List<string>();
 		static readonly List<string[]> pending = new List<string[]>();
+		// The objects and methods showPaySDK named for its answer: only the billing SDK answers there.
+		static readonly HashSet<string> billingReceivers = new HashSet<string>();
 
 		static Device() { Reset(); }
 
@@ -35,6 +37,12 @@ namespace UnityEngine.StandIn
 			PayAnswer = Unpaid;
 			Calls.Clear();
 			pending.Clear();
+			billingReceivers.Clear();
+		}
+
+		public static bool AnswersBilling(string objectName, string method)
+		{
+			return billingReceivers.Contains(objectName + "." + method);
 		}
 
 		internal static object Call(string method, object[] args, Type type)
@@ -42,7 +50,10 @@ namespace UnityEngine.StandIn
 			Calls.Add(method + "(" + string.Join(", ", args) + ")");
 			switch (method)
 			{
-				case "showPaySDK": Send((string)args[0], (string)args[1], PayAnswer); return 0;
+				case "showPaySDK":
+					billingReceivers.Add(args[0] + "." + args[1]);
+					Send((string)args[0], (string)args[1], PayAnswer);
+					return 0;
 				case "getAppid": return AppId;
 				case "getUserId": return UserId;
 				case "getImsi": return Imsi;
