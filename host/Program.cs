@@ -35,6 +35,7 @@ Commands, one a line (# starts a comment; quote values with spaces: name=""a b""
   frames N [STEP]             run N frames of STEP seconds (default --step, 0.05)
   click PATH                  press the GUI control at PATH (its Click())
   key NAME | touch X Y        press a key / tap the screen, for the next frame
+  swipe X1 Y1 X2 Y2           a finger down at X1 Y1 in the next frame, lifted at X2 Y2 in the one after
   send PATH METHOD [ARG]      SendMessage (ARG: int, float, true|false, else a string)
   trigger PATH OTHER [Enter|Stay|Exit]   OnTriggerXxx(OTHER's collider) to PATH's components
   collide PATH OTHER [Enter|Stay|Exit]   OnCollisionXxx(a Collision with OTHER's collider)
@@ -154,6 +155,7 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 			case "click": Need(w, 2); Click(Find(w[1])); return;
 			case "key": Need(w, 2); Input.PressKey((KeyCode)Parse(w[1], typeof(KeyCode))); return;
 			case "touch": Need(w, 3); Input.Tap((float)Parse(w[1], typeof(float)), (float)Parse(w[2], typeof(float))); return;
+			case "swipe": Need(w, 5); Input.Swipe((float)Parse(w[1], typeof(float)), (float)Parse(w[2], typeof(float)), (float)Parse(w[3], typeof(float)), (float)Parse(w[4], typeof(float))); return;
 			case "send":
 				Need(w, 3);
 				GameObject target = Find(w[1]);

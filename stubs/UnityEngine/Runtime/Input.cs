@@ -91,6 +91,17 @@ namespace UnityEngine
 			lastMouse = p;
 		}
 
+		/// <summary>A swipe: the finger is down at (x1, y1) in the next frame and lifts at (x2, y2) in the one after.</summary>
+		public static void Swipe(float x1, float y1, float x2, float y2)
+		{
+			Tap(x1, y1);
+			Vector3 p = new Vector3(x2, y2, 0f);
+			FrameInput up = Frame(1);
+			up.mouse = p;
+			up.touches[up.touches.Count - 1] = new Touch { position = p, deltaPosition = new Vector2(x2 - x1, y2 - y1), phase = TouchPhase.Ended, tapCount = 1 };
+			lastMouse = p;
+		}
+
 		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
 		/// <summary>Takes the next frame's input (called by the frame loop as a frame begins).</summary>
