@@ -163,7 +163,7 @@ public class AngryChicken : AnimalBase {
             myTransform.LookAt(lookWaypoint);
         }
         
-        myTransform.Translate(dir*0.025f);
+        myTransform.Translate(dir*0.025f, Space.World);
 
         //Check if close to next waypoint, we will switch to next target Waypoint
         if ((path.vectorPath[currentWaypoint] - myTransform.position).sqrMagnitude < nextWaypointDistance*nextWaypointDistance)
