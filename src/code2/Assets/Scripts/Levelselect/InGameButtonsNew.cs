@@ -79,6 +79,14 @@ public class InGameButtonsNew : MonoBehaviour
 	public void MapButton()
 	{
 		ChangeStateTo(InGameButtonState.MapMenu);
+		
+		// the boot camp's map task is done once the map is open
+		GameObject levelEnd = GameObject.FindGameObjectWithTag("LevelEnd");
+		BootCamp bootCamp = (levelEnd != null) ? levelEnd.GetComponent<BootCamp>() : null;
+		if(bootCamp != null && bootCamp.GetTutorialTask() == BootCamp.TutorialTasks.Map)
+		{
+			bootCamp.NextTask();
+		}
 	}
 	
 	public void ChangeStateTo(InGameButtonState state)
