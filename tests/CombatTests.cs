@@ -72,19 +72,7 @@ internal static class Mission
 
 	public static GameObject Make(string path, GameObject root, string tag = null)
 	{
-		Transform parent = root.transform;
-		foreach (string name in path.Split('/'))
-		{
-			Transform child = parent.Find(name);
-			if (child == null)
-			{
-				child = new GameObject(name).transform;
-				child.parent = parent;
-			}
-			parent = child;
-		}
-		if (tag != null) parent.tag = tag;
-		return parent.gameObject;
+		return Scenes.At(root, path, tag);
 	}
 
 	public static Transform Find(string path)

@@ -37,6 +37,24 @@ public static class Scenes
 		return root;
 	}
 
+	/// <summary>The object at a path under root, made (with the missing parents) if it isn't there.</summary>
+	public static GameObject At(GameObject root, string path, string tag = null)
+	{
+		Transform parent = root.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform child = parent.Find(name);
+			if (child == null)
+			{
+				child = new GameObject(name).transform;
+				child.parent = parent;
+			}
+			parent = child;
+		}
+		if (tag != null) parent.tag = tag;
+		return parent.gameObject;
+	}
+
 	static Transform Child(Transform parent, string name)
 	{
 		Transform t = new GameObject(name).transform;

@@ -10,18 +10,7 @@ public static class SquadScene
 {
 	public static GameObject At(GameObject root, string path)
 	{
-		Transform t = root.transform;
-		foreach (string name in path.Split('/'))
-		{
-			Transform child = t.Find(name);
-			if (child == null)
-			{
-				child = new GameObject(name).transform;
-				child.parent = t;
-			}
-			t = child;
-		}
-		return t.gameObject;
+		return Scenes.At(root, path);
 	}
 
 	public static T Add<T>(GameObject root, string path) where T : Component

@@ -235,10 +235,6 @@ namespace UnityEngine.StandIn
 			Reflect(before, ActiveBehaviours(root));
 		}
 
-		internal static void ParentChanged(Transform t)
-		{
-		}
-
 		static void Reflect(List<Behaviour> before, List<Behaviour> after)
 		{
 			HashSet<Behaviour> was = new HashSet<Behaviour>(before);

@@ -43,7 +43,6 @@ namespace UnityEngine
 			if (!ReferenceEquals(parentValue, null)) parentValue.children.Remove(this);
 			parentValue = newParent;
 			if (!ReferenceEquals(newParent, null)) newParent.children.Add(this);
-			StandIn.Runtime.ParentChanged(this);
 			if (worldPositionStays)
 			{
 				position = pos;
