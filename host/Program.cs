@@ -153,7 +153,10 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 				for (int i = 0; i < count; i++) Runtime.Step(step);
 				return;
 			case "click": Need(w, 2); Click(Find(w[1])); return;
-			case "key": Need(w, 2); Input.PressKey((KeyCode)Parse(w[1], typeof(KeyCode))); return;
+			case "key":
+				Need(w, 2);
+				if (!Input.PressKey((KeyCode)Parse(w[1], typeof(KeyCode)))) throw new CommandError("an Android phone has no key " + w[1] + " (only Escape, the Back key, and Menu)");
+				return;
 			case "touch": Need(w, 3); Input.Tap((float)Parse(w[1], typeof(float)), (float)Parse(w[2], typeof(float))); return;
 			case "swipe": Need(w, 5); Input.Swipe((float)Parse(w[1], typeof(float)), (float)Parse(w[2], typeof(float)), (float)Parse(w[3], typeof(float)), (float)Parse(w[4], typeof(float))); return;
 			case "send":
