@@ -162,7 +162,7 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 			case "send":
 				Need(w, 3);
 				GameObject target = Find(w[1]);
-				if (Device.AnswersBilling(target.name, w[2])) throw new CommandError("the billing answer to " + w[1] + "." + w[2] + " comes from the device only");
+				if (Device.AnswersBilling(target.name, w[2]) || w[2] == "paycode" && target.GetComponent<MMSDK>() || w[2] == "CallPurchaseResult" && target.GetComponent<IAPdebugBuy>()) throw new CommandError("the billing answer to " + w[1] + "." + w[2] + " comes from the device only");
 				if (w.Count == 3) target.SendMessage(w[2]);
 				else if (w.Count == 4 && !quoted[3]) target.SendMessage(w[2], Typed(w[3]));
 				else target.SendMessage(w[2], string.Join(" ", w.GetRange(3, w.Count - 3)));

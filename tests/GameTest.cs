@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
 		if (initial == null) initial = Snapshot();
 		else Restore();
 		Runtime.Reset();
+		UnityEngine.Random.seed = 1;
 	}
 
 	public virtual void Dispose() { }

@@ -47,6 +47,7 @@ public class StartTests : GameTest
 		Assert.False(GameObject.Find("Jalvovik"));
 		Assert.Equal("English", TextManager.language);
 		Assert.True(SaveSystem.HaveFirstLoaded());
+		Assert.True(CreakPro.IsCreakVer());	// the device answers this build's own MD5, which no list holds
 		Assert.Contains("sendMessageToSvr(" + MM.MSG_ID_GetStartItemNum + ", )", Device.Calls);
 		Assert.Empty(Runtime.Errors);
 	}

@@ -1,6 +1,6 @@
 // Job 19: zombie mode. A zombie level as its scene holds it (LevelSettings, the ZombieEndCheck tagged LevelEnd,
 // the level's EnemyWaves, soldiers, the zombie HUD with its pause menu and debrief); the waves, the score from
-// zombie drops, the squad's death, the debrief with the score submit behind CreakPro, pause, swap points, air drops.
+// zombie drops, the squad's death, the debrief refusing the score submit behind CreakPro, pause, swap points, air drops.
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -22,6 +22,7 @@ public class ZombieTests : GameTest
 		gui.orthographicSize = 320;
 		Scenes.PopupPrefab();
 		new GameObject("AndroidToU3DMsg").AddComponent<AndroidToU3DUIMsgCtrl>();
+		new GameObject("CreakPro").AddComponent<CreakPro>();	// the first scene's licence check: the device answers this build's MD5
 		MakePrefabs();
 	}
 
@@ -267,7 +268,9 @@ public class ZombieTests : GameTest
 		Assert.Equal(TextManager.GetText("ZOMBIE_SCORE_MESSAGE_HIGH"), Text(debrief.scoreText));
 		Assert.Equal(score, ZombieScore.highScore[0]);
 		Assert.Equal(cp + (int)(score * GameSettings.ZombieCpValueRate), CommandPoints.GetCommandPoints());
-		Assert.Contains("sendMessageToSvr(27, " + score + ")", Device.Calls);
+		Assert.True(CreakPro.IsCreakVer());	// this build's MD5 is in neither list and the licence server refuses
+		Assert.Contains("pushToast(请您在正规渠道下载应用继续游戏！)", Device.Calls);
+		Assert.DoesNotContain(Device.Calls, c => c.StartsWith("sendMessageToSvr(27"));
 		Assert.DoesNotContain(Runtime.Errors, e => e.Contains("Exception"));
 	}
 
@@ -277,11 +280,10 @@ public class ZombieTests : GameTest
 	}
 
 	[Fact]
-	public void ScoreIsNotSubmittedWhenTheLicenceCheckRefusesTheApp()
+	public void AScoreUnderTheHighScoreKeepsTheHighScore()
 	{
 		ZombieScore.highScore[0] = 2000;
 		AndroidToU3DMsg().SendMessage("onGetAllActivityList", "73|2099-01-01 00:00:00|2016-02-25");
-		AndroidToU3DMsg().SendMessage("Getappmdk5key", "0123456789abcdef0123456789abcdef");	// not a genuine build
 		CharacterSoldier soldier = MakeLevel(5)[0];
 		Frames(20);
 		ZombieScore.AddScore(1000);
@@ -289,9 +291,6 @@ public class ZombieTests : GameTest
 		Shoot(soldier.gameObject);
 		Frames(20);
 
-		Assert.True(CreakPro.IsCreakVer());
-		Assert.Contains("pushToast(请您在正规渠道下载应用继续游戏！)", Device.Calls);
-		Assert.DoesNotContain(Device.Calls, c => c.StartsWith("sendMessageToSvr(27"));
 		Assert.Equal(TextManager.GetText("ZOMBIE_SCORE_MESSAGE1"), Text(debrief.scoreText));
 		Assert.False(debrief.crossImage.renderer.enabled);
 		Assert.Equal(2000, ZombieScore.highScore[0]);

@@ -2,6 +2,9 @@
 // Java calls MM (MPLib.cs) makes, and the answers the device sends back to the game's objects.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Security.Cryptography;
 
 namespace UnityEngine.StandIn
 {
@@ -64,10 +67,21 @@ namespace UnityEngine.StandIn
 				case "GetExitState": return UnityExit;
 				case "GetCommunityState": return CommunityState;
 				case "getSystemDate": return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+				case "sendMessageToSvr":
+					// MSG_ID_GetAPPMD5KEY: the phone answers with its package's MD5, here the game's own assembly file's
+					if ((int)args[0] == 35) Send("AndroidToU3DMsg", "Getappmdk5key", AppMD5());
+					break;
 			}
 			// server requests (sendMessageToSvr, sendChangeCode), ads, login, exit, toasts: nothing comes back
 			if (type == null) return null;
 			return type == typeof(string) ? "" : type.IsValueType ? Activator.CreateInstance(type) : null;
+		}
+
+		static string AppMD5()
+		{
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				if (a.GetName().Name == "Assembly-CSharp") return Convert.ToHexString(MD5.HashData(File.ReadAllBytes(a.Location)));
+			return "";
 		}
 
 		// UnitySendMessage: delivered at the start of the next frame, as from the device's own thread.
