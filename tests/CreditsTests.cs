@@ -18,10 +18,8 @@ public class CreditsTests : GameTest
 	[Fact]
 	public void CreditsListTheFileAndTheFallenScrollAndGoBackWithTheMusicFading()
 	{
-		Runtime.RegisterAsset("Languages/Test", new TextAsset("KILLED_IN_ACTION=Killed in action\nCREDITS_CODE=Programming"));
-		TextManager.LoadLanguage("Test");
+		TextManager.LoadLanguage("English");
 		Application.SetStartLevel("Credits");
-		Runtime.RegisterAsset("Languages/Credits", new TextAsset("// comment\n+H1 CREDITS\nKILLED_IN_ACTION CREDITS_CODE\nAnn Coder"));
 		SoldierStorage.SetDeadSoldierList(new List<Soldier> { new Soldier { name = "Bob", killCount = 4, isDead = true } });
 		SoldierStorage.SetLivingSoldierList(new List<Soldier> { new Soldier { name = "Cid", killCount = 9 } });
 		Make("LevelLoader", "LevelLoader").AddComponent<LevelLoad>();
@@ -43,8 +41,10 @@ public class CreditsTests : GameTest
 
 		List<string> lines = new List<string>();
 		foreach (GameObject item in list.sceneItems) lines.Add(item.transform.Find("TextGO").GetComponent<SpriteText>().Text);
-		Assert.Equal(new[] { "CREDITS", "KILLED_IN_ACTION Programming", "Ann Coder", " ", " ", "Killed in action", " ", "Bob" }, lines.GetRange(0, 8));
-		Assert.Equal(16, lines.Count);
+		Assert.Equal(new[] { "Tiny Troopers 2", "Published by the studio", " ", "Design and programming", "The studio team" }, lines.GetRange(0, 5));
+		int fallen = lines.IndexOf("Killed in action");
+		Assert.Equal(new[] { "Thanks for playing!", " ", " ", "Killed in action", " ", "Bob" }, lines.GetRange(fallen - 3, 6));
+		Assert.Equal(fallen + 3 + 8, lines.Count);
 		Assert.True(list.ScrollPosition > -1f);
 		Assert.True(music.audio.isPlaying);
 

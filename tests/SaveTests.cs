@@ -34,7 +34,8 @@ public class SaveTests : GameTest
 		HostRun.Scene("start");
 		HostRun.Scene("MainMenuNew");
 		HostRun.Lines("frames 2", "click MapScreen/UI/SoldierTsButton", "send MMSDK onSendPresents \"1#30|2#3|8#7\"",
-			"send AndroidToU3DMsg SetSpecialCharge \"1#9#11#31#21|2#8#10#30#30|3#10#15#50#30|4#10#15#50#50|5#15#20#50#80|6#20#30#70#100|7#30#40#150#120\"", "frames 2");
+			"send AndroidToU3DMsg SetSpecialCharge \"1#9#11#31#21|2#8#10#30#30|3#10#15#50#30|4#10#15#50#50|5#15#20#50#80|6#20#30#70#100|7#30#40#150#120\"",
+			"send MMSDK setHpRelatedToLevel \"11#50|21#60\"", "send AndroidToU3DMsg setShowFuli \"1\"", "frames 2");
 		MenuProperties.campaignProgress = 9;
 		MenuProperties.SetLevelStars(4, 2);
 		GameSettings.audioMusicVolume = 0.25f;
@@ -51,6 +52,8 @@ public class SaveTests : GameTest
 		Assert.Equal(2, MenuProperties.GetLevelStars(4));
 		Assert.Equal(1, MenuProperties.LoginCount);
 		Assert.Equal(0.25f, GameSettings.audioMusicVolume);
+		Assert.Equal("11#50|21#60", GameSettings.hpRelatedToLevel);
+		Assert.True(MenuProperties.bShowFuli);
 		Assert.True(SpecialData.GetInstance().IfBuySpecial(PlayerPurchasedStuff.ItemType.medic));
 		Assert.Equal(9, SpecialData.GetInstance().spDic[PlayerPurchasedStuff.ItemType.grenadier].oneDayPrice);
 		Assert.Equal("Rex", SoldierStorage.GetLivingSoldier().name);

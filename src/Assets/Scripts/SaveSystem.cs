@@ -19,8 +19,8 @@ public static class SaveSystem
 		"isFirstShareSheetTwitterPostDone", "singleMissionTotalTime", "campaignTotalTime", "zombieTotalTime", "menuTotalTime", "chapterChange",
 		"isHQButtonPressedAfterBlink", "videoRecording", "ageVerificationShown", "lastLogin", "LoginCount", "lastPlayTimeTick", "PlayTime",
 		"VipEndDate", "VipIconLeft", "MissionFailCount", "MissionSucCount", "ClickSoldierCount", "TsUniform_InMap", "showFuliEveryday",
-		"isBuySpecialLegend", "AutoPayMoney" };
-	private static readonly string[] settingsFields = { "audioEffectVolume", "audioMusicVolume", "audioMusicVolumeInGameMenu" };
+		"isBuySpecialLegend", "AutoPayMoney", "bShowFuli" };
+	private static readonly string[] settingsFields = { "audioEffectVolume", "audioMusicVolume", "audioMusicVolumeInGameMenu", "hpRelatedToLevel" };
 
 	private static bool firstLoaded = false;
 	private static SerializableDictionary<string, object> data;
