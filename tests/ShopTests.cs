@@ -264,28 +264,39 @@ public class ShopTests : GameTest
 		Assert.Empty(Runtime.Errors);
 	}
 
+	// the mission item shop prefab (SquadLogic.itemSelectionPrefab), opened and closed by the squad's Items button
 	[Fact]
-	public void MissionItemShopBuysTheSelectedItemWithMedals()
+	public void ItemsButtonOpensTheItemShopWhereTooFewMedalsOfferATopUpAndClosesIt()
 	{
-		SquadScene.Start();
-		DogTags.SetDogTags(7);
-		GameObject root = new GameObject("ItemShop");
-		root.SetActive(false);
-		ItemShopScript shop = Add<ItemShopScript>(root, "Logic");
-		Parts(shop, "pointerSlider", "cpAmount", "ItemCount", "itemName", "itemDesc", "UpgradedToFull", "rings", "ItemAirStrike", "ItemBazooka", "ItemGrenade");
-		shop.PriceInfo = At(root, "Logic/Buy/Price");
-		At(shop.PriceInfo, "BuyButtonCP");
-		root.SetActive(true);
-		Frames(5);
+		Open(7);
+		GameObject p = new GameObject("ItemShop");
+		p.SetActive(false);
+		ItemShopScript logic = Add<ItemShopScript>(p, "Logic");
+		Parts(logic, "pointerSlider", "cpAmount", "ItemCount", "itemName", "itemDesc", "UpgradedToFull", "rings", "ItemAirStrike", "ItemBazooka", "ItemGrenade");
+		logic.PriceInfo = At(p, "Logic/Buy/Price");
+		At(logic.PriceInfo, "BuyButtonCP");
+		Runtime.RegisterAsset("ItemShop", p);
+		squad.itemSelectionPrefab = p.transform;
+		squad.ItemButton();
+		Frames(40);
+		ItemShopScript shop = UnityEngine.Object.FindObjectOfType<ItemShopScript>();
 
 		shop.SendMessage("onSelectBazooka");
 		Frames(10);
 		shop.BuySelectedMedal();
-
 		Assert.Equal("Bazookas", shop.itemName.Text);
 		Assert.Equal(1, PlayerInventory.getBazookaAmount());
-		Assert.Equal(0, PlayerInventory.getGrenadeAmount());
 		Assert.Equal(2, DogTags.GetDogTags());
 		Assert.EndsWith(" 1", shop.ItemCount.Text);
+
+		Pay(shop.BuySelectedMedal);
+		Assert.True(TopUpOffered("medal3"));
+		Assert.Equal(1, PlayerInventory.getBazookaAmount());
+		Assert.Equal(2, DogTags.GetDogTags());
+
+		squad.ItemButton();
+		Frames(40);
+		Assert.False(UnityEngine.Object.FindObjectOfType<ItemShopScript>());
+		Assert.Empty(Runtime.Errors);
 	}
 }

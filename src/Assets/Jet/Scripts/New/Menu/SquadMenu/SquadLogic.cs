@@ -20,6 +20,7 @@ public class SquadLogic : MonoBehaviour {
 	public Transform specialistSelectionPrefab;
 	public Transform upgradeSelectionPrefab;
 	public Transform uniformSelectionPrefab;
+	public Transform itemSelectionPrefab;
 	public Transform weaponsSelectionPrefab;
     GameObject SpecialistSelection;
 	GameObject UpgradeSelection;
@@ -683,7 +684,10 @@ public class SquadLogic : MonoBehaviour {
 	
 	void ShowItemSelection()
 	{
-
+		Transform t = Instantiate(itemSelectionPrefab) as Transform;
+		ItemSelection = t.gameObject;
+		ItemSelection.transform.position = hide2DPosition;
+		iTween.MoveTo(ItemSelection, new Vector3(0f, -21.4f, 0f), showDuration);
 	}
 
 	bool isFirstTime(){
