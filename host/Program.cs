@@ -20,8 +20,10 @@ public static class Host
 	static float defaultStep = 0.05f;
 	static int lineNumber;
 
-	const string Usage = @"usage: Host [--prefs FILE] [--step SECONDS] < commands
+	const string Usage = @"usage: Host [--prefs FILE] [--step SECONDS] [--device NAME=VALUE ...] < commands
 PlayerPrefs are kept in FILE (default prefs.txt), so a saved game comes back at the next start.
+--device sets one of the device's settings before the start (repeatable): AppId, UserId, PackageName,
+VersionName, Imsi, CommunityState, LargePay, UseTalkingData, UnityExit.
 Commands, one a line (# starts a comment; quote values with spaces: name=""a b""):
   new PATH                    make a GameObject (a/b: b is a child of a; missing parents are made)
   tag PATH TAG | active PATH true|false | layer PATH NAME|NUMBER
@@ -41,9 +43,10 @@ Commands, one a line (# starts a comment; quote values with spaces: name=""a b""
   collide PATH OTHER [Enter|Stay|Exit]   OnCollisionXxx(a Collision with OTHER's collider)
   show PATH | static TYPE.member[.member...] | prefs | help | quit
 Values: numbers, strings, true|false, enum names, vectors and colors 1,2,3[,4] (colors also by
-name), arrays a,b,c (a;b;c when the items are vectors), null, @path (the object, or the component
+name), arrays a,b,c (a;b;c when the items are vectors or plain classes), a plain class's public fields
+as Name:value/Name:value (guessItems=Name:cp500/Worth:1/Probability:0.5;Name:medal5/Worth:2/Probability:0.5), null, @path (the object, or the component
 of the field's type on it), @path:Class (that component), an AnimationClip or AudioClip NAME:LENGTH,
-a Texture or Material NAME, a TextAsset its text.
+a Texture (also for an Object field) or Material NAME, a TextAsset its text.
 Awake runs as a component is added: to let the scripts of a scene see each other in Awake as in
 Unity, make the scene's root inactive, add everything, then make it active.";
 
@@ -55,13 +58,24 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 	public static int Main(string[] args)
 	{
 		string prefs = "prefs.txt";
+		List<string> device = new List<string>();
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--prefs" && i + 1 < args.Length) prefs = args[++i];
+			else if (args[i] == "--device" && i + 1 < args.Length) device.Add(args[++i]);
 			else if (args[i] == "--step" && i + 1 < args.Length && float.TryParse(args[i + 1], NumberStyles.Float, Inv, out defaultStep)) i++;
 			else { Console.WriteLine(Usage); return args[i] == "--help" ? 0 : 1; }
 		}
 		Start(prefs);
+		try
+		{
+			foreach (string setting in device) SetDevice(setting);
+		}
+		catch (CommandError e)
+		{
+			Console.WriteLine(e.Message);
+			return 1;
+		}
 		string line;
 		while ((line = Console.ReadLine()) != null)
 			if (!Execute(line)) break;
@@ -77,6 +91,15 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 		PlayerPrefs.FilePath = prefsFile == null ? null : Path.GetFullPath(prefsFile);
 		Runtime.LogHandler = text => Console.WriteLine(text);
 		Runtime.LevelLoadHandler = level => Console.WriteLine("[level] " + level);
+	}
+
+	// A device setting NAME=VALUE; the billing answer is not one.
+	static void SetDevice(string setting)
+	{
+		int eq = setting.IndexOf('=');
+		FieldInfo f = eq > 0 ? typeof(Device).GetField(setting.Substring(0, eq), BindingFlags.Static | BindingFlags.Public) : null;
+		if (f == null || f.IsLiteral || f.IsInitOnly || f.Name == "PayAnswer") throw new CommandError("'" + setting + "' is not a device setting NAME=VALUE (help lists them)");
+		f.SetValue(null, Parse(setting.Substring(eq + 1), f.FieldType));
 	}
 
 	// Runs one command line; false on quit.
@@ -334,6 +357,7 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 			foreach (object item in Items(text, type.GetGenericArguments()[0])) list.Add(item);
 			return list;
 		}
+		if (type.IsClass && type.IsSerializable) return Fields(text, type);
 		try
 		{
 			if (type == typeof(bool)) return bool.Parse(text);
@@ -363,9 +387,23 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 		throw new CommandError("'" + text + "' is not a " + type.Name);
 	}
 
+	// A plain class's public fields, Name:value/Name:value (made as Unity's serializer makes it).
+	static object Fields(string text, Type type)
+	{
+		object o = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+		foreach (string pair in text.Split('/'))
+		{
+			int colon = pair.IndexOf(':');
+			FieldInfo f = colon > 0 ? type.GetField(pair.Substring(0, colon), BindingFlags.Instance | BindingFlags.Public) : null;
+			if (f == null) throw new CommandError("'" + pair + "' is not Field:value of a " + type.Name);
+			f.SetValue(o, Parse(pair.Substring(colon + 1), f.FieldType));
+		}
+		return o;
+	}
+
 	static Array Items(string text, Type itemType)
 	{
-		bool compound = itemType.IsValueType && !itemType.IsPrimitive && !itemType.IsEnum;
+		bool compound = !itemType.IsPrimitive && !itemType.IsEnum && itemType != typeof(string) && !typeof(Object).IsAssignableFrom(itemType);
 		string[] parts = text.Length == 0 ? new string[0] : text.Split(compound || text.Contains(";") ? ';' : ',');
 		Array array = Array.CreateInstance(itemType, parts.Length);
 		for (int i = 0; i < parts.Length; i++) array.SetValue(Parse(parts[i], itemType), i);
@@ -402,7 +440,7 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 		if (type == typeof(AudioClip)) return AudioClip.Create(parts[0], length);
 		if (type == typeof(TextAsset)) return new TextAsset(text);
 		Object asset = null;
-		if (type == typeof(Texture) || type == typeof(Texture2D)) asset = new Texture2D(1, 1);
+		if (type == typeof(Texture) || type == typeof(Texture2D) || type == typeof(Object)) asset = new Texture2D(1, 1);
 		if (type == typeof(Material)) asset = new Material(Shader.Find("Diffuse"));
 		if (asset == null) throw new CommandError("a " + type.Name + " is given as @path or @path:Class");
 		asset.name = text;

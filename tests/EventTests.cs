@@ -173,7 +173,7 @@ public class EventTests : GameTest
 		GameObject root = Make("LuckyGuess");
 		root.SetActive(false);
 		GuessManager guess = root.AddComponent<GuessManager>();
-		guess.guessItems = new GuessItem[] { new GuessItem("cp500", 1, 1) { showObj = new Texture2D(4, 4) } };
+		HostRun.Lines("set LuckyGuess GuessManager.guessItems Name:cp500/Worth:1/Probability:1/showObj:cpicon");	// as the prefab holds it
 		GuessCard[] cards = new GuessCard[2];
 		for (int i = 0; i < 2; i++)
 		{
