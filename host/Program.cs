@@ -34,6 +34,8 @@ Commands, one a line (# starts a comment; quote values with spaces: name=""a b""
   level NAME | levels NAME... the level the run is in (no load) | the build's levels by index
   frames N [STEP]             run N frames of STEP seconds (default --step, 0.05)
   click PATH                  press the GUI control at PATH (its Click())
+  drag PATH X Y               a finger down on the GUI control at PATH, moved and lifted at X Y over
+                              the next 6 frames (the control gets PRESS, DRAG and RELEASE_OFF)
   key NAME | touch X Y        press a key / tap the screen, for the next frame
   swipe X1 Y1 X2 Y2           a finger down at X1 Y1 in the next frame, lifted at X2 Y2 in the one after
   send PATH METHOD [ARG]      SendMessage (ARG: int, float, true|false, else a string)
@@ -153,6 +155,7 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 				for (int i = 0; i < count; i++) Runtime.Step(step);
 				return;
 			case "click": Need(w, 2); Click(Find(w[1])); return;
+			case "drag": Need(w, 4); Drag(Find(w[1]), (float)Parse(w[2], typeof(float)), (float)Parse(w[3], typeof(float))); return;
 			case "key":
 				Need(w, 2);
 				if (!Input.PressKey((KeyCode)Parse(w[1], typeof(KeyCode)))) throw new CommandError("an Android phone has no key " + w[1] + " (only Escape, the Back key, and Menu)");
@@ -309,6 +312,14 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 			return;
 		}
 		throw new CommandError("'" + PathOf(go) + "' has no control to click");
+	}
+
+	static void Drag(GameObject go, float x, float y)
+	{
+		if (!go.activeInHierarchy) throw new CommandError("'" + PathOf(go) + "' is not active");
+		AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
+		if (control == null) throw new CommandError("'" + PathOf(go) + "' has no control to drag");
+		control.Drag(x, y);
 	}
 
 	// ---------- values ----------

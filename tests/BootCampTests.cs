@@ -87,6 +87,7 @@ public class BootCampTests : GameTest
 	{
 		hud = Make("InGameButtonsNew(Clone)", "InGameButtons");
 		Make("InGameButtonsNew(Clone)/SpecialWeaponsButtons/BazookaButton").AddComponent<UIButton>();
+		Make("InGameButtonsNew(Clone)/SpecialWeaponsButtons/BazookaButton").AddComponent<InGameButtonSpecialDrag>().ammoType = Ammunition.AmmunitionType.Bazooka;
 		Mission.Make("InGameButtonsNew(Clone)/ObjectMarkers", Mission.Level).AddComponent<MapMarkerSpawner>().extractionMarkerPrefab = Mission.Find("Prefabs/Marker");
 		InGameMenuNew hq = Make("InGameButtonsNew(Clone)/HQ").AddComponent<InGameMenuNew>();
 		foreach (string item in new string[] { "airstrike", "bazooka", "grenade", "medipack", "intelpack", "paratrooper", "speedboost" })
@@ -171,12 +172,8 @@ public class BootCampTests : GameTest
 		GameObject.Find("Crate").SendMessage("OnTriggerEnter", Soldier.collider);
 		Assert.Equal("ThrowBazookas", Task);
 
-		SoldierShoot soldierShoot = GameObject.FindWithTag("Features").GetComponent<SoldierShoot>();
-		soldierShoot.activeAmmunition = Ammunition.AmmunitionType.Bazooka;
-		soldierShoot.StartMeterDrawing();
-		Frames(1);
-		Mission.Tap(new Vector3(-20, 1.5f, 25));
-		Frames(3);
+		Mission.Drag(hud.transform.Find("SpecialWeaponsButtons/BazookaButton").GetComponent<UIButton>(), new Vector3(-20, 1.5f, 25));
+		Frames(6);
 		Mission.Explode("Bazooka(Clone)", GameObject.Find("Tank").transform);
 		Frames(2);
 		Assert.Equal("GoToMap", Task);

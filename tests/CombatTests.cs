@@ -1,5 +1,6 @@
 // Job 15: combat in a mission. A tapped enemy is shot until it dies and pays command points with the
-// multiplier, enemies shoot back, a tank's shell, an explosive barrel and area damage hurt what they reach.
+// multiplier, enemies shoot back, a grenade dragged from the HUD, a tank's shell, an explosive barrel and
+// area damage hurt what they reach.
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -29,6 +30,7 @@ internal static class Mission
 		Make("Explosion", Prefabs).AddComponent<AudioSource>().gameObject.AddComponent<ParticleEmitter>();
 		Shell("TankAmmo", 6, CountAreaDamage.DamageType.TankAmmo);
 		Shell("Bazooka", 30, CountAreaDamage.DamageType.Bazooka);
+		Shell("Grenade", 10, CountAreaDamage.DamageType.Grenade);
 
 		GameObject camera = Make("Main Camera", Level, "MainCamera");
 		Camera = camera.AddComponent<Camera>();
@@ -51,6 +53,7 @@ internal static class Mission
 		shoot.airStrikeHitPositionIndicator = Find("Prefabs/Indicator");
 		shoot.specialWeaponMeterPrefab = Find("Prefabs/Meter");
 		shoot.bazookaPrefab = Find("Prefabs/Bazooka");
+		shoot.grenadePrefab = Find("Prefabs/Grenade");
 		BulletStorage bullets = features.AddComponent<BulletStorage>();
 		bullets.soldierNormalBullet = bullets.soldierMachineGunnerBullet = bullets.soldierGatlingGunnerBullet
 			= bullets.enemyNormalBullet = bullets.enemyJuggernautBullet = Find("Prefabs/Bullet").gameObject;
@@ -184,6 +187,13 @@ internal static class Mission
 		Input.Tap(screen.x, screen.y);
 	}
 
+	// A finger drags the HUD's special weapon button to the world point and lifts there.
+	public static void Drag(AutoSpriteControlBase button, Vector3 worldPoint)
+	{
+		Vector3 screen = Camera.WorldToScreenPoint(worldPoint);
+		button.Drag(screen.x, screen.y);
+	}
+
 	// The physics' part: the first bullet in flight from this shooter enters the target's collider.
 	public static bool HitWithBullet(Transform shooter, Component target)
 	{
@@ -261,6 +271,25 @@ public class CombatTests : GameTest
 		Frames(3);
 		Assert.True(soldier.isMoving);
 		Assert.Equal(enemies[5].transform, soldier.shootingTarget);
+		Assert.Empty(Runtime.Errors);
+	}
+
+	[Fact]
+	public void AGrenadeDraggedFromTheHudButtonIsThrownAndHurtsTheEnemy()
+	{
+		CharacterSoldier soldier = MakeLevel();
+		CharacterEnemy enemy = Mission.Enemy("Enemy", 20, new Vector3(0, 0, 30), 180);
+		UIButton button = Mission.Make("InGameButtonsNew(Clone)/GrenadeButton", Mission.Level).AddComponent<UIButton>();
+		button.gameObject.AddComponent<InGameButtonSpecialDrag>().ammoType = Ammunition.AmmunitionType.Grenade;
+		PlayerInventory.AddAmount(ItemBase.ItemName.Grenade, 2);
+		Mission.Activate(soldier.transform);
+		Frames(21);
+
+		Mission.Drag(button, enemy.transform.position + new Vector3(0, 1, 0));
+		Frames(6);
+		Assert.Equal(1, PlayerInventory.GetAmount(ItemBase.ItemName.Grenade));
+		Mission.Explode("Grenade(Clone)", enemy);
+		Assert.Equal(10f, enemy.hitPoints);
 		Assert.Empty(Runtime.Errors);
 	}
 

@@ -1,6 +1,10 @@
 // Replacement for the EZ GUI asset: AutoSpriteControlBase, the base of the clickable controls. Click()
 // is the host's tap: PRESS then TAP go to the input delegates and to the scroll list holding the
 // control, and on TAP the method named in methodToInvoke is invoked on scriptWithMethodToInvoke.
+// Drag(x, y) is the host's drag: a finger goes down on the control (its point through renderCamera),
+// moves and lifts at screen point (x, y) over the next frames (Input.Drag); the control follows that
+// finger as EZ GUI does: PRESS, DRAG in each frame it moves, RELEASE_OFF when it lifts.
+using System.Collections;
 using UnityEngine;
 
 [RequireComponent(typeof(MeshRenderer))]
@@ -53,6 +57,28 @@ public abstract class AutoSpriteControlBase : MonoBehaviour, IUIObject
 		OnInput(ref ptr);
 		ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
 		OnInput(ref ptr);
+	}
+
+	public void Drag(float x, float y)
+	{
+		if (!enabled || !gameObject.activeInHierarchy || IsDisabled) return;
+		Vector3 from = renderCamera != null ? renderCamera.WorldToScreenPoint(transform.position) : transform.position;
+		Input.Drag(from.x, from.y, x, y);
+		StartCoroutine(FollowFinger());
+	}
+
+	IEnumerator FollowFinger()
+	{
+		POINTER_INFO ptr = new POINTER_INFO();
+		do
+		{
+			yield return null;
+			if (Input.touchCount != 1 || IsDisabled) yield break;
+			TouchPhase phase = Input.GetTouch(0).phase;
+			ptr.evt = phase == TouchPhase.Began ? POINTER_INFO.INPUT_EVENT.PRESS : phase == TouchPhase.Moved ? POINTER_INFO.INPUT_EVENT.DRAG : POINTER_INFO.INPUT_EVENT.RELEASE_OFF;
+			OnInput(ref ptr);
+		}
+		while (ptr.evt != POINTER_INFO.INPUT_EVENT.RELEASE_OFF);
 	}
 
 	protected virtual void OnInput(ref POINTER_INFO ptr)

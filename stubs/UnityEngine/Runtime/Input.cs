@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input (Unity 4): keys, mouse and touches that the host sets;
-// a key press lasts one frame, a tap begins in one frame and ends in the next.
+// a key press lasts one frame, a tap begins in one frame and ends in the next, a drag moves over a few.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -100,6 +100,23 @@ namespace UnityEngine
 			up.mouse = p;
 			up.touches[up.touches.Count - 1] = new Touch { position = p, deltaPosition = new Vector2(x2 - x1, y2 - y1), phase = TouchPhase.Ended, tapCount = 1 };
 			lastMouse = p;
+		}
+
+		/// <summary>A drag: the finger is down at (x1, y1) in the next frame, moves in a straight line to (x2, y2)
+		/// over the 4 frames after it and lifts there in the one after those.</summary>
+		public static void Drag(float x1, float y1, float x2, float y2)
+		{
+			Vector3 from = new Vector3(x1, y1, 0f), to = new Vector3(x2, y2, 0f), last = from;
+			for (int i = 0; i <= 5; i++)
+			{
+				Vector3 p = Vector3.Lerp(from, to, Mathf.Min(i, 4) / 4f);
+				FrameInput frame = Frame(i);
+				frame.mouse = p; frame.mouseDown = i == 0; frame.mouseHeld = i < 5; frame.mouseUp = i == 5;
+				TouchPhase phase = i == 0 ? TouchPhase.Began : i < 5 ? TouchPhase.Moved : TouchPhase.Ended;
+				frame.touches.Add(new Touch { position = p, deltaPosition = new Vector2(p.x - last.x, p.y - last.y), phase = phase });
+				last = p;
+			}
+			lastMouse = to;
 		}
 
 		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
