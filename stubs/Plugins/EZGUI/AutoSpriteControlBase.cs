@@ -3,7 +3,8 @@
 // control, and on TAP the method named in methodToInvoke is invoked on scriptWithMethodToInvoke.
 // Drag(x, y) is the host's drag: a finger goes down on the control (its point through renderCamera),
 // moves and lifts at screen point (x, y) over the next frames (Input.Drag); the control follows that
-// finger as EZ GUI does: PRESS, DRAG in each frame it moves, RELEASE_OFF when it lifts.
+// finger as EZ GUI does: PRESS, DRAG in each frame it moves, RELEASE_OFF when it lifts. A disabled
+// control's input delegates still get them (the boot camp has the disabled bazooka button dragged).
 using System.Collections;
 using UnityEngine;
 
@@ -61,7 +62,7 @@ public abstract class AutoSpriteControlBase : MonoBehaviour, IUIObject
 
 	public void Drag(float x, float y)
 	{
-		if (!enabled || !gameObject.activeInHierarchy || IsDisabled) return;
+		if (!enabled || !gameObject.activeInHierarchy) return;
 		Vector3 from = renderCamera != null ? renderCamera.WorldToScreenPoint(transform.position) : transform.position;
 		Input.Drag(from.x, from.y, x, y);
 		StartCoroutine(FollowFinger());
@@ -73,7 +74,7 @@ public abstract class AutoSpriteControlBase : MonoBehaviour, IUIObject
 		do
 		{
 			yield return null;
-			if (Input.touchCount != 1 || IsDisabled) yield break;
+			if (Input.touchCount != 1) yield break;
 			TouchPhase phase = Input.GetTouch(0).phase;
 			ptr.evt = phase == TouchPhase.Began ? POINTER_INFO.INPUT_EVENT.PRESS : phase == TouchPhase.Moved ? POINTER_INFO.INPUT_EVENT.DRAG : POINTER_INFO.INPUT_EVENT.RELEASE_OFF;
 			OnInput(ref ptr);

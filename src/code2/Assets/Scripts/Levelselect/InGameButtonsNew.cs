@@ -71,19 +71,6 @@ public class InGameButtonsNew : MonoBehaviour
 		}
 	}
 	
-	void Update()
-	{
-		// the bazooka icon the boot camp disables until the squad has bought bazookas takes a drag once they are there
-		if(bazookaButton != null && PlayerInventory.DoesPlayerHaveItem(ItemBase.ItemName.Bazooka))
-		{
-			UIButton button = bazookaButton.GetComponent<UIButton>();
-			if(button != null && button.controlState == UIButton.CONTROL_STATE.DISABLED)
-			{
-				button.SetControlState(UIButton.CONTROL_STATE.NORMAL);
-			}
-		}
-	}
-	
 	public void HQButton()
 	{
 		HQReminder hqReminder = GetComponentInChildren<HQReminder>();
