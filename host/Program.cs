@@ -368,7 +368,7 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 			foreach (object item in Items(text, type.GetGenericArguments()[0])) list.Add(item);
 			return list;
 		}
-		if (type.IsClass && type.IsSerializable) return Fields(text, type);
+		if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false)) return Fields(text, type);
 		try
 		{
 			if (type == typeof(bool)) return bool.Parse(text);
