@@ -47,8 +47,9 @@ Commands, one a line (# starts a comment; quote values with spaces: name=""a b""
 Values: numbers, strings, true|false, enum names, vectors and colors 1,2,3[,4] (colors also by
 name), arrays a,b,c (a;b;c when the items are vectors or plain classes), a plain class's public fields
 as Name:value/Name:value (guessItems=Name:cp500/Worth:1/Probability:0.5;Name:medal5/Worth:2/Probability:0.5),
-null, @path (the object, or the component of the field's type on it), @path:Class (that component), an AnimationClip or AudioClip NAME:LENGTH,
-a Texture (also for an Object field) or Material NAME, a TextAsset its text.
+null, @path (the object, or the component of the field's type on it), @path:Class (that component),
+an AnimationClip or AudioClip NAME:LENGTH, a Texture (also for an Object field) or Material NAME,
+a TextAsset its text.
 Awake runs as a component is added: to let the scripts of a scene see each other in Awake as in
 Unity, make the scene's root inactive, add everything, then make it active.";
 
