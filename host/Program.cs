@@ -447,7 +447,7 @@ Unity, make the scene's root inactive, add everything, then make it active.";
 			throw new CommandError("'" + path + "' has no " + type.Name);
 		}
 		string[] parts = text.Split(':');
-		float length = parts.Length > 1 ? (float)Parse(parts[1], typeof(float)) : 0f;
+		float length = parts.Length > 1 && (type == typeof(AnimationClip) || type == typeof(AudioClip)) ? (float)Parse(parts[1], typeof(float)) : 0f;
 		if (type == typeof(AnimationClip)) return AnimationClip.Create(parts[0], length);
 		if (type == typeof(AudioClip)) return AudioClip.Create(parts[0], length);
 		if (type == typeof(TextAsset)) return new TextAsset(text);
