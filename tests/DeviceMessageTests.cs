@@ -31,6 +31,12 @@ public class DeviceMessageTests : GameTest
 		Assert.Equal("90", EquipmentTopBuy.EquipPrice[PlayerUpgrades.Type.Barrel]);
 		Assert.True(GameSettings.ZombieRank);
 		Assert.False(GameSettings.ZombieRankActivitisEnd);
+
+		// the ranking runs to its end time, also on its last day
+		PlayerPrefs.SetInt("ZombieWeeklyRank_Reward", 1);
+		HostRun.Lines("send AndroidToU3DMsg onGetAllActivityList \"73|" + System.DateTime.Now.AddHours(2).ToString("yyyy-MM-dd HH:mm:ss") + "|2016-02-25#\"");
+		Assert.False(GameSettings.ZombieRankActivitisEnd);
+		Assert.False(PlayerPrefs.HasKey("ZombieWeeklyRank_Reward"));
 	}
 
 	[Fact]

@@ -159,7 +159,7 @@ public class AndroidToU3DUIMsgCtrl : MonoBehaviour {
 
                 if (Application.isEditor)
                 {
-                    if ((DateTime.Now - DateTime.Parse(SingleActivity[1])).Days < 0)
+                    if ((DateTime.Now - DateTime.Parse(SingleActivity[1])).TotalDays < 0)
                     {
                         GameSettings.ZombieRankActivitisEnd = false;
                         if (PlayerPrefs.HasKey("ZombieWeeklyRank_Reward"))//调试时
@@ -170,7 +170,7 @@ public class AndroidToU3DUIMsgCtrl : MonoBehaviour {
                 }
                 else
                 {
-                    if ((MM.getSystemDate() - DateTime.Parse(SingleActivity[1])).Days < 0)
+                    if ((MM.getSystemDate() - DateTime.Parse(SingleActivity[1])).TotalDays < 0)
                     {
                         GameSettings.ZombieRankActivitisEnd = false;
                         if (PlayerPrefs.HasKey("ZombieWeeklyRank_Reward"))//非调试时
