@@ -453,6 +453,7 @@ public class TutorialHand : MonoBehaviour
 		switch (tutorialHandType)
 		{
 		case TutorialHandType.forwardbutton:
+			handShadow.parent.localPosition = new Vector3(handShadow.parent.localPosition.x - 1.2f, handShadow.parent.localPosition.y - 0.6f, handShadow.parent.localPosition.z);
 			break;
 			
 		case TutorialHandType.HQButton:
