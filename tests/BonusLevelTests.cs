@@ -60,6 +60,29 @@ public class BonusLevelTests : GameTest
 	}
 
 	[Fact]
+	public void AnUnlockedBonusLevelStartsWhenTheServerGrantsAPlayAndUsesOne()
+	{
+		MenuProperties.campaignProgress = 3;
+		HostRun.Lines("new AndroidToU3DMsg", "add AndroidToU3DMsg AndroidToU3DUIMsgCtrl", "frames 1");
+		HostRun.Scene("MainMenuNew");
+		HostRun.Lines("frames 2", "click MainScreen/2D/Forward", "frames 20");
+		MapVisit(GameObject.Find("AndroidToU3DMsg"), BonusData);
+		BuyBonusLevel buy = Billing.Child(Make("BonusUnlockProp").transform, "Panel").gameObject.AddComponent<BuyBonusLevel>();
+		buy.Buy_Button = Billing.Child(buy.transform, "Buy").gameObject;
+		Device.PayAnswer = Device.Paid;
+		buy.BuyBonus();
+		for (int i = 0; i < 30; i++) Runtime.Step(0.05f);
+
+		buy.StartGameTank();
+		Assert.False(GameObject.Find("MapScreen/UI").GetComponent<MapScreenLogic>().DifficultySection.activeSelf);
+		HostRun.Lines("send AndroidToU3DMsg ReceiveServerData \"41:\"");
+		Assert.Equal(3, BonusLevelManager.bonusLevelData.RemainNum);
+		buy.StartGameTank();
+		HostRun.Lines("send AndroidToU3DMsg ReceiveServerData \"41:1\"");
+		Assert.Equal(2, BonusLevelManager.bonusLevelData.RemainNum);
+	}
+
+	[Fact]
 	public void TheBonusDebriefPaysTheServersRewardsForAWinOnly()
 	{
 		GameObject device = Billing.Scene();

@@ -475,6 +475,7 @@ public class MapScreenLogic : MonoBehaviour {
 		}
 
 		MenuProperties.currentLevelType = mode;
+		currentLevelType = mode;
 		currentMission = mission;
 		ChangeLevel(currentMission);
 
@@ -592,6 +593,7 @@ public class MapScreenLogic : MonoBehaviour {
 					isForwardPressed = false;
 				} else {
 					isForwardPressed = false;
+					AndroidToU3DUIMsgCtrl.OnRecivedata -= GoBounsRecivedata;
 					AndroidToU3DUIMsgCtrl.OnRecivedata += GoBounsRecivedata;
 
 					#region SDK_NEW
@@ -832,7 +834,7 @@ public class MapScreenLogic : MonoBehaviour {
 			int level = (MenuProperties.campaignProgress - MenuProperties.campaignProgress / 8 * 8) + currentWorld * 8;
 			Debug.Log("MapScreenLogic.SlideChanged(): nextLevel: "+MenuProperties.nextLevel +
 			          ",slide:"+slide + " lastSlide:"+lastSlide + " campProg: "+ MenuProperties.campaignProgress+" level: "+level + " world: "+currentWorld);
-			if((MenuProperties.nextLevel-1)/8 > currentWorld*8){
+			if((MenuProperties.nextLevel-1)/8 > currentWorld){
 				if(MenuProperties.nextLevel <= MenuProperties.campaignProgress)
 					level = currentWorld*8 + 7;
 			} else if(MenuProperties.nextLevel/8==currentWorld) {
