@@ -98,7 +98,7 @@ public class FormationRelation : MonoBehaviour
     {
         bool firstFiled = false;
         ItemBase.ItemName minIndex = ItemBase.ItemName.None;
-        for (int i = 1; i < types.Length - 1; i++)
+        for (int i = 0; i < types.Length; i++)
         {
             if (types[i] != ItemBase.ItemName.None)
             {
@@ -107,9 +107,9 @@ public class FormationRelation : MonoBehaviour
                     minIndex = types[i];
                     firstFiled = true;
                 }
-                if ((int)types[i] > (int)types[i + 1])
+                if ((int)types[i] < (int)minIndex)
                 {
-                    minIndex = types[i + 1];
+                    minIndex = types[i];
                 }
             }
         }
@@ -137,6 +137,6 @@ public class SkillData
         Health = hp;
         Accuracy = accuracy;
         HitRatio = hitratio;
-        MaxBullet = (int)maxbullet;
+        MaxBullet = maxbullet;
     }
 }
