@@ -358,7 +358,7 @@ public class BulletHit : MonoBehaviour
 						break;
 					//Enemies target
 					case Blink.MyTags.EnemiesTarget:
-						CharacterSoldier shooterCharacterSoldierScript	= shooter.GetComponent<CharacterSoldier>();
+						CharacterSoldier shooterCharacterSoldierScript	= shooter != null ? shooter.GetComponent<CharacterSoldier>() : null;
 						if(shooterCharacterSoldierScript == null)
 						{
 							EnemiesTarget EnemiesTargetScript	= other.transform.GetComponent<EnemiesTarget>();
