@@ -195,7 +195,7 @@ public static class CSVvalueGetter
         if(!isItemInfoURLDone)
             Debug.LogError("Fetch/parsing not DONE yet!");
 
-        CSVmegaArray ourMegaArray = vArrays[topLevel];
+        CSVmegaArray ourMegaArray = vArrays[topLevel.ToLower()];
         return ourMegaArray.GetIntOf(identifier.ToLower(), typeWeSeek.ToLower());
     }
 
@@ -204,7 +204,7 @@ public static class CSVvalueGetter
         if (!isItemInfoURLDone)
             Debug.LogError("Fetch/parsing not DONE yet!");
 
-        CSVmegaArray ourMegaArray = vArrays[topLevel];
+        CSVmegaArray ourMegaArray = vArrays[topLevel.ToLower()];
         return ourMegaArray.GetBoolOf(identifier.ToLower(), typeWeSeek.ToLower());
     }
 
@@ -213,7 +213,7 @@ public static class CSVvalueGetter
         if (!isItemInfoURLDone)
             Debug.LogError("Fetch/parsing not DONE yet!");
 
-        CSVmegaArray ourMegaArray = vArrays[topLevel];
+        CSVmegaArray ourMegaArray = vArrays[topLevel.ToLower()];
         return ourMegaArray.GetStringOf(identifier.ToLower(), typeWeSeek.ToLower());
     }
 
@@ -222,7 +222,7 @@ public static class CSVvalueGetter
         if (!isItemInfoURLDone)
             Debug.LogError("Fetch/parsing not DONE yet!");
 
-        CSVmegaArray ourMegaArray = vArrays[topLevel];
+        CSVmegaArray ourMegaArray = vArrays[topLevel.ToLower()];
         return ourMegaArray.GetFloatOf(identifier.ToLower(), typeWeSeek.ToLower());
     }
 
