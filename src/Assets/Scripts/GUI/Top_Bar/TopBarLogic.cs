@@ -540,7 +540,7 @@ public class TopBarLogic : MonoBehaviour
     {
         
         if (MM.ShowCommunity() == 0)
-            communityButton.transform.localScale = (Vector3.zero) * 0.55f;
+            communityButton.transform.localScale = (Vector3.one) * 0.55f;
         else if (MM.ShowCommunity() == -1)
             communityButton.transform.localScale = Vector3.zero;
     }
