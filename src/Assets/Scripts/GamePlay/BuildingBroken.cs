@@ -42,7 +42,7 @@ public class BuildingBroken : MonoBehaviour {
         }
 
         //set audio when brocken
-        if (brokenClips != null && brokenClips.Length > 0)
+        if (audio != null && brokenClips != null && brokenClips.Length > 0)
         {
             int randomClip = Functions.GetRandomIndexFromArray(brokenClips.Length);
             audio.clip = brokenClips[randomClip];
@@ -60,7 +60,8 @@ public class BuildingBroken : MonoBehaviour {
         {
             audio.volume *= GameSettings.audioEffectVolume;
         }
-        audio.Play();
+        if (audio != null)
+            audio.Play();
 
         //check + spawn Explosion & Smoke
         if (explosionPrefab != null)
