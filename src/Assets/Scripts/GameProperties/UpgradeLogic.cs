@@ -575,6 +575,7 @@ public class UpgradeLogic : MonoBehaviour
 		{
 			progressBarOriginalPos = progressBarGO.transform.localPosition;
 			buySectionOriginalPos = buySectionGO.transform.localPosition;
+			buySectionOriginalPos.y += 11f;
 		}
 		Vector3 vector = progressBarOriginalPos;
 		vector.x -= 45f;
@@ -612,9 +613,6 @@ public class UpgradeLogic : MonoBehaviour
 		num += num2;
 		num -= num2;
 		num2 = 0.2f;
-		vector = buySectionOriginalPos;
-		vector.y += 11f;
-		buySectionOriginalPos = vector;
 		iTween.MoveTo(buySectionGO, iTween.Hash(new object[]
 		{
 			"position",
