@@ -102,6 +102,8 @@ public class ZombieDebrief : MonoBehaviour
           
        
         
+        cpMultiple = 1;
+        scoreMultiple = 1;
         if (PlayerInventory.DoesPlayerHave(ItemBase.ItemName.ZombieUnlock))
         {
             cpMultiple = 5;
