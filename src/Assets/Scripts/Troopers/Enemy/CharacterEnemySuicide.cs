@@ -572,7 +572,15 @@ public class CharacterEnemySuicide : CharacterEnemy {
 			}
 			
 			//Use the coroutine to wait for the time, then to turn off the emitter
-			StartCoroutine(WaitToDestroy(suicideExplosionTime, explosionInstance));
+			CountAreaDamage coroutineHost = features!=null ? features.GetComponent<CountAreaDamage>() : null;
+			if(coroutineHost!=null)
+			{
+				coroutineHost.StartCoroutine(WaitToDestroy(suicideExplosionTime, explosionInstance));
+			}
+			else
+			{
+				StartCoroutine(WaitToDestroy(suicideExplosionTime, explosionInstance));
+			}
 		}
 		
 		//Register this enemy to the CharacterCemetary, the CharacterCemetary will destroy this unit after signle frame delay,
