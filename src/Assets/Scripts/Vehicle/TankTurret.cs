@@ -65,7 +65,7 @@ public class TankTurret : TurretBase
                 {
                     if (levelMusic != null)
                         levelMusic.TriggerAction();
-                    if (usePauseMove && !isMovePaused)
+                    if (usePauseMove && !isMovePaused && target != null)
                     {
                         if (!Physics.Raycast(myTransform.position, (target.position + new Vector3(0, target.collider.bounds.size.y * 0.8f, 0) - myTransform.position).normalized, out hit, distanceForLinecast, shootable))
                         {
