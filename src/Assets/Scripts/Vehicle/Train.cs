@@ -17,7 +17,7 @@ public class Train : MonoBehaviour
         {
             targetPoint = temp.transform;
         }
-        if (useFake3DAudio)
+        if (useFake3DAudio && targetPoint != null)
         {
             
             float distFB = (Functions.ClosestPointOnLine(startPoint.position,endPoint.position,targetPoint.position)- targetPoint.position).sqrMagnitude;
