@@ -397,6 +397,7 @@ public class VehicleMove : Blink
 	{
 		if (!isTriggered && useTrigger)
 		{
+			isTriggered = true;
 			VehicleBase vehicleBase = myTransform.GetComponent<VehicleBase>();
 			if (vehicleBase != null)
 			{
