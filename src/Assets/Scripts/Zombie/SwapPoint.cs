@@ -232,7 +232,10 @@ public class SwapPoint : MonoBehaviour
 					StartCoroutine(WaitToDestroy(newEfect.particleSystem.duration + newEfect.particleSystem.startLifetime + 1f, newEfect));
 				}
 
-				newEfect.audio.Play();
+				if (newEfect.audio != null)
+				{
+					newEfect.audio.Play();
+				}
 			}
 
 			StartCoroutine(WaitToSwap(newSoldier.animation["cheer"].length));
