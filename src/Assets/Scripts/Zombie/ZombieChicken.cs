@@ -220,7 +220,10 @@ public class ZombieChicken : AnimalBase
 			{
 				StartCoroutine(WaitToDestroy(explosion.particleSystem.duration + explosion.particleSystem.startLifetime + 1, explosion));
 			}
-			explosion.audio.Play();
+			if (explosion.audio != null)
+			{
+				explosion.audio.Play();
+			}
 		}
 		
 		GameObject features = GameObject.FindGameObjectWithTag("Features");
