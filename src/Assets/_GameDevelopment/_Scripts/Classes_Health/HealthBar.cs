@@ -124,6 +124,13 @@ public class HealthBar : MonoBehaviour {
 		
 		if(LevelStatics.myMainCamera != null && LevelStatics.isLevelGameOn){
 			isValuesSet = false;
+			if(isHealthBarAlwaysVisible && !isHealthBarVisible){
+				SetBarsEnabled(true);
+				SetAlpha(myHealthBarFront, maxFrontAlpha);
+				SetAlpha(myHealthBarBack, maxBackAlpha);
+				SetAlpha(myHealthBarBorder, maxBorderAlpha);
+				isHealthBarVisible = true;
+			}
 			if(!isHealthBarVisible) return;
 			
 			//Follow the owner on the screen
