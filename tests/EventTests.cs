@@ -65,6 +65,15 @@ public class EventTests : GameTest
 		dialog.LingQuButton();
 		Assert.Equal(grenades + 2, PlayerInventory.GetAmount(ItemBase.ItemName.Grenade));
 		Assert.Equal(2, PlayerPrefs.GetInt("Loginednum"));
+		Close(dialog);
+
+		// the seventh day's reward also closes the day
+		PlayerPrefs.SetInt("Loginednum", 6);
+		PlayerPrefs.SetString("Loginetime", DateTime.Now.AddDays(-1).ToString());
+		dialog = Open(topBar);
+		dialog.LingQuButton();
+		Assert.Equal(7, PlayerPrefs.GetInt("Loginednum"));
+		Assert.False(dialog.LingquButtom.gameObject.activeSelf);
 	}
 
 	[Fact]

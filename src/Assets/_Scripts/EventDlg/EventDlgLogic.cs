@@ -166,8 +166,9 @@ public class EventDlgLogic : MonoBehaviour
 
     public void LingQuButton()
     {
+        int countBeforeAward = PlayerPrefs.GetInt(Loginednum);
         SevenDaysAward();
-        if (PlayerPrefs.GetInt(Loginednum) < 7)
+        if (countBeforeAward < 7)
         {
             Debug.Log("七天内登陆");
             LingquButtom.gameObject.SetActive(false);
