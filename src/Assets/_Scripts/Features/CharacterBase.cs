@@ -1605,7 +1605,7 @@ public class CharacterBase: Blink  {
 	}
 	
 	protected bool LookTarget(Transform target, float observeAngle, float observeDistance) {
-		if(target.collider == null && myTransform.collider == null) {
+		if(target.collider == null) {
 			return false;
 		}
 		Vector3 targetPosition = target.position;
