@@ -143,12 +143,18 @@ public class BuyNotificator
         Debug.Log("showSpecialist: " + showSpecialist);
         if(timesSinceLastPush < pushGameTreshold)
         {
-            if(showSpecialist < 1)
+            if(showSpecialist < 0)
             {
                 return;
             }
         }
         
+        if(showSpecialist >= 0)
+        {
+            LaunchPush(NotificationType.Specialist);
+            return;
+        }
+
         if((dogTags >= (GetCheapestItemPrice(false) * 1.3f) || cp >= GetCheapestItemPrice(true)) && gamesSinceLastUpgrade >= upgradeSinceTreshold)
         {
             gamesSinceLastUpgrade = 0;
