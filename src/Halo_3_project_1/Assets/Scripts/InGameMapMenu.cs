@@ -379,7 +379,10 @@ public class InGameMapMenu : MonoBehaviour
 
         if (UseCommandPoints.buyItem(ItemBase.ItemName.Intelpack, true))
         {
-            features.transform.GetComponent<Map>().SetShowAllEnemies();
+            if (features != null)
+            {
+                features.transform.GetComponent<Map>().SetShowAllEnemies();
+            }
             PlayerInventory.IncreaseAmountByOne(ItemBase.ItemName.Intelpack);
             ShopInventory.SetToSoldOut(ItemBase.ItemName.Intelpack);
 
