@@ -174,8 +174,8 @@ public static class MurphyCombatQuotes{
 	}
 	
 	public static void SetAllIsPostedFacebookMurphyCombatQuote(bool[] isPosted){
-		isPostedFacebookMurphyCombatQuote = new bool[isPosted.Length];
-		for(int i=0; i<isPostedFacebookMurphyCombatQuote.Length; ++i){
+		isPostedFacebookMurphyCombatQuote = new bool[28];//because latest count
+		for(int i=0; i<Mathf.Min(isPosted.Length, 28); ++i){
 			isPostedFacebookMurphyCombatQuote[i] = isPosted[i];
 		}
 	}
@@ -208,8 +208,8 @@ public static class MurphyCombatQuotes{
 	}
 	
 	public static void SetAllIsPostedTwitterMurphyCombatQuote(bool[] isPosted){
-		isPostedTwitterMurphyCombatQuote = new bool[isPosted.Length];
-		for(int i=0; i<isPostedTwitterMurphyCombatQuote.Length; ++i){
+		isPostedTwitterMurphyCombatQuote = new bool[28];//because latest count
+		for(int i=0; i<Mathf.Min(isPosted.Length, 28); ++i){
 			isPostedTwitterMurphyCombatQuote[i] = isPosted[i];
 		}
 	}
