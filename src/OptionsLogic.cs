@@ -659,7 +659,11 @@ public class OptionsLogic : MonoBehaviour
 	
 	public IEnumerator DestroyAfterDelay(float delay)
 	{
-        yield return new WaitForSeconds(delay);
+		float endTime = Time.realtimeSinceStartup + delay;
+		while(Time.realtimeSinceStartup < endTime)
+		{
+			yield return 0;
+		}
 		
 		Destroy(gameObject);
 	}
