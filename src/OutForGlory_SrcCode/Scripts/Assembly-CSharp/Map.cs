@@ -324,15 +324,17 @@ public class Map : MonoBehaviour {
 				}
 				
 				//Setting positions for objectives
+				primaryPositions = new Vector2[0];
 				for(int i = 0; i < levelEndModes.Length; i++){
 					switch(levelEndModes[i]){
 					
 					case PrimaryMissions.LevelEndModes.Eliminate:
 						GameObject[] eliminatesTargets = ReturnNonNullGameObjects(levelEndCheck.primaryInfantryTargets);
 							
-						primaryPositions = new Vector2[eliminatesTargets.Length];
-						for(int j = 0; j < primaryPositions.Length; j++){
-							primaryPositions[j] = GetPositionInMap(eliminatesTargets[j].transform.position);
+						int eliminatesOffset = primaryPositions.Length;
+						Array.Resize(ref primaryPositions, eliminatesOffset + eliminatesTargets.Length);
+						for(int j = 0; j < eliminatesTargets.Length; j++){
+							primaryPositions[eliminatesOffset + j] = GetPositionInMap(eliminatesTargets[j].transform.position);
 						}
 					break;
 					
@@ -362,27 +364,30 @@ public class Map : MonoBehaviour {
 					case PrimaryMissions.LevelEndModes.DestroyBuildings:
 						GameObject[] destroyBuildingsTargets = ReturnNonNullGameObjects(levelEndCheck.primaryBuildingTargets);
 						
-						primaryPositions = new Vector2[destroyBuildingsTargets.Length];
-						for(int j = 0; j < primaryPositions.Length; j++){
-							primaryPositions[j] = GetPositionInMap(destroyBuildingsTargets[j].transform.position);
+						int destroyBuildingsOffset = primaryPositions.Length;
+						Array.Resize(ref primaryPositions, destroyBuildingsOffset + destroyBuildingsTargets.Length);
+						for(int j = 0; j < destroyBuildingsTargets.Length; j++){
+							primaryPositions[destroyBuildingsOffset + j] = GetPositionInMap(destroyBuildingsTargets[j].transform.position);
 						}
 					break;
 
 					case PrimaryMissions.LevelEndModes.DestroyAllEnemyBuildings:
 						GameObject[] destroyAllEnemyBuildingsTargets = ReturnNonNullGameObjects(GameObject.FindGameObjectsWithTag("EnemyDestructibleBuilding"));
 						
-						primaryPositions = new Vector2[destroyAllEnemyBuildingsTargets.Length];
-						for(int j = 0; j < primaryPositions.Length; j++){
-							primaryPositions[j] = GetPositionInMap(destroyAllEnemyBuildingsTargets[j].transform.position);
+						int destroyAllEnemyBuildingsOffset = primaryPositions.Length;
+						Array.Resize(ref primaryPositions, destroyAllEnemyBuildingsOffset + destroyAllEnemyBuildingsTargets.Length);
+						for(int j = 0; j < destroyAllEnemyBuildingsTargets.Length; j++){
+							primaryPositions[destroyAllEnemyBuildingsOffset + j] = GetPositionInMap(destroyAllEnemyBuildingsTargets[j].transform.position);
 						}
 					break;
 					
 					case PrimaryMissions.LevelEndModes.DestroyVehicles:
 						GameObject[] destroyVehiclesTargets = ReturnNonNullGameObjects(levelEndCheck.primaryVehicleTargets);
 						
-						primaryPositions = new Vector2[destroyVehiclesTargets.Length];
-						for(int j = 0; j < primaryPositions.Length; j++){
-							primaryPositions[j] = GetPositionInMap(destroyVehiclesTargets[j].transform.position);
+						int destroyVehiclesOffset = primaryPositions.Length;
+						Array.Resize(ref primaryPositions, destroyVehiclesOffset + destroyVehiclesTargets.Length);
+						for(int j = 0; j < destroyVehiclesTargets.Length; j++){
+							primaryPositions[destroyVehiclesOffset + j] = GetPositionInMap(destroyVehiclesTargets[j].transform.position);
 						}
 					break;
 					
@@ -407,9 +412,10 @@ public class Map : MonoBehaviour {
 						
 						GameObject[] destroyAllEnemyVehiclesTargets = ReturnNonNullGameObjects(newListAllVehicles.ToArray());
 						
-						primaryPositions = new Vector2[destroyAllEnemyVehiclesTargets.Length];
-						for(int j = 0; j < primaryPositions.Length; j++){
-							primaryPositions[j] = GetPositionInMap(destroyAllEnemyVehiclesTargets[j].transform.position);
+						int destroyAllEnemyVehiclesOffset = primaryPositions.Length;
+						Array.Resize(ref primaryPositions, destroyAllEnemyVehiclesOffset + destroyAllEnemyVehiclesTargets.Length);
+						for(int j = 0; j < destroyAllEnemyVehiclesTargets.Length; j++){
+							primaryPositions[destroyAllEnemyVehiclesOffset + j] = GetPositionInMap(destroyAllEnemyVehiclesTargets[j].transform.position);
 						}
 					break;
 				}
