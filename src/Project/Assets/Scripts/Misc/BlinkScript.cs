@@ -149,11 +149,20 @@ public class Blink : Health
 				
 				for(int i = 0; i < meshRenderers.Length; i++)
 				{	
-					for(int j = 0; j < meshRenderers[i].renderer.materials.Length; j++)
+					if(lastBlinkTransform == meshRenderers[i])
 					{
-						normalColors[i] = meshRenderers[i].renderer.materials[j].color;
+						lastBlinkTransformIndex++;
 					}
+					else
+					{
+						lastBlinkTransformIndex = 0;
+					}
+					
+					normalColors[i] = meshRenderers[i].renderer.materials[lastBlinkTransformIndex].color;
+					lastBlinkTransform = meshRenderers[i];
 				}
+				
+				lastBlinkTransform = null;
 			}
 		}
 	}
