@@ -165,12 +165,14 @@ public class PauseTests : GameTest
 		TextManager.LoadLanguage("English");
 		Scenes.Camera2D();
 		Scenes.PopupPrefab();
+		float start = Time.time;
 		Level(false);
 		Frames(20);
 		Click("HqButton");
 		hud.GetComponentInChildren<InGameMenuNew>().ShowAbortDialog();
 		Frames(1);
 		Assert.True(Scenes.PressPopupButton(TextManager.GetText("YES")));
+		float aborted = Time.time;
 		Frames(1);
 		Assert.Equal(InGameButtonsNew.InGameButtonState.ShowNothing, buttons.GetCurrentState());
 		Assert.False(PauseGame.IsPaused());
@@ -178,6 +180,8 @@ public class PauseTests : GameTest
 		Assert.False(LevelStatics.isLevelGameOn);
 		Assert.Equal(-250f, Y("HqButton"));
 		Assert.Empty(Runtime.Errors);
+		Frames(20);
+		Assert.InRange(MenuProperties.campaignTotalTime, 0f, aborted - start);
 	}
 
 	// Zombie and bonus levels (the bonus HUD is a copy of the zombie one) pause with the zombie pause menu, not the HQ store.

@@ -82,6 +82,7 @@ public class LevelEndCheck : MonoBehaviour
 
 	private Dictionary<string, int> flurryCountValues;
 	private bool isFlurryStarted = false;
+	private bool isFlurryDataSaved = false;
 
 	private GameObject features;
 
@@ -216,6 +217,9 @@ public class LevelEndCheck : MonoBehaviour
 
 	void SaveFlurryData(bool isSuccess, bool isAbandon)
 	{
+		if (isFlurryDataSaved)
+			return;
+		isFlurryDataSaved = true;
 		if (!MenuProperties.isFirstTimeBonusCollected[levelSettings.levelNumber - 1] && levelSettings != null)
 		{
 			// I haven't already completed this mission (MenuProperties.isFirstTimeBonusCollected)
