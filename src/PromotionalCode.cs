@@ -76,6 +76,7 @@ public class PromotionalCode : MonoBehaviour
 		redeemCode = rc;
 		cpReward = 0;
 		medalReward = 0;
+		awards = new string[2];
 		ValidateCode(code);
 	}
 
@@ -90,7 +91,7 @@ public class PromotionalCode : MonoBehaviour
 		}
 		else
 		{
-			str_serverReply = "CODE_GENERAL_ERROR";
+			str_serverReply = "ERROR";
 			Debug.Log("WWW Error: " + www.error);
 		}
 		success = ((ErrorHandler() == 0) ? true : false);
@@ -159,9 +160,10 @@ public class PromotionalCode : MonoBehaviour
 				TDGAVirtualCurrency.OnReward(num2, "由兑换码");
 			}
 		}
-		catch (FormatException ex)
+		catch (Exception)
 		{
-			throw ex;
+			awards = new string[2];
+			return false;
 		}
 		return true;
 	}
