@@ -204,6 +204,7 @@ public class AnimateButton : MonoBehaviour {
 	public void StopAnimation(){
 		if(isPlay){
 			isPlay = false;
+			StopAllCoroutines();
 			
 			if(highlightTransform != null){
 				Color color = highlightTransform.renderer.material.color;
