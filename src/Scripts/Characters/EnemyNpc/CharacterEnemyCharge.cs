@@ -14,6 +14,7 @@ public class CharacterEnemyCharge : CharacterEnemy
 	
 	private float feedDistance = 4f;
 	private bool isFeedZombie;
+	private bool isFeedStarted;
 	private Vector3 lastFeedPosition;
 	public bool canFeedZombie;
 	
@@ -220,7 +221,8 @@ public class CharacterEnemyCharge : CharacterEnemy
 				
 				isMoving = false;
 				
-				if (animation["feed_start"]) {
+				if (animation["feed_start"] && !isFeedStarted) {
+					isFeedStarted = true;
 					animation.CrossFade("feed_start");
 					StartCoroutine(WaitToStartFeedAnimation(animation["feed_start"].length));
 				}
@@ -231,6 +233,7 @@ public class CharacterEnemyCharge : CharacterEnemy
 					observingCooldownCounter = observingCooldown;
 					GoToPoint(shootingTarget.position);
 					lastFeedPosition = shootingTarget.position;
+					isFeedStarted = false;
 				}
 			}
 			
@@ -465,7 +468,7 @@ public class CharacterEnemyCharge : CharacterEnemy
 					if (zombieAttackType == ZombieAttackType.Vomit) {	
 						if (vomitPrefab != null) {
 							if (vomit == null) {
-								vomit = (Transform) Instantiate(vomitPrefab, vomitPoint != null ? vomitPoint.position : myTransform.position + new Vector3(0, 2, 0), myTransform.FindChild("root_bone/spine_bone/head_bone/VomitPoint").rotation);
+								vomit = (Transform) Instantiate(vomitPrefab, vomitPoint != null ? vomitPoint.position : myTransform.position + new Vector3(0, 2, 0), vomitPoint != null ? vomitPoint.rotation : myTransform.rotation);
 								vomit.parent = myTransform.FindChild("root_bone/spine_bone/head_bone/VomitPoint");
 
 								CharacterEnemyCharge characterEnemyCharge = myTransform.GetComponent<CharacterEnemyCharge>();
