@@ -48,6 +48,9 @@ public class Groupstats : MonoBehaviour {
 		if(SoldierStorage.activeSoldiers.Length <= 0)
 			return;
 		
+		if(calc == null)
+			calc = GetComponent<CalcMaxProperties>();
+		
 		if(maxStrength <= 0)
 			maxStrength = calc.GetMaxStrength(SoldierStorage.activeSoldiers.Length);
 		
