@@ -279,6 +279,7 @@ public class CombatTests : GameTest
 	{
 		CharacterSoldier soldier = MakeLevel();
 		CharacterEnemy enemy = Mission.Enemy("Enemy", 20, new Vector3(0, 0, 30), 180);
+		CharacterEnemy aside = Mission.Enemy("Aside", 20, new Vector3(6.5f, 0, 30), 180);
 		UIButton button = Mission.Make("InGameButtonsNew(Clone)/GrenadeButton", Mission.Level).AddComponent<UIButton>();
 		button.gameObject.AddComponent<InGameButtonSpecialDrag>().ammoType = Ammunition.AmmunitionType.Grenade;
 		PlayerInventory.AddAmount(ItemBase.ItemName.Grenade, 2);
@@ -290,6 +291,8 @@ public class CombatTests : GameTest
 		Assert.Equal(1, PlayerInventory.GetAmount(ItemBase.ItemName.Grenade));
 		Mission.Explode("Grenade(Clone)", enemy);
 		Assert.Equal(10f, enemy.hitPoints);
+		// 6 from the blast, halfway through the falloff (full damage up to 4, none from 8): half the damage
+		Assert.Equal(15f, aside.hitPoints);
 		Assert.Empty(Runtime.Errors);
 	}
 

@@ -568,7 +568,7 @@ public class CountAreaDamage : MonoBehaviour
         }
         else if (distance <= (radius + reductionDistance) * (radius + reductionDistance))
         {
-            float startValue = (distance - radius * radius) / (reductionDistance * reductionDistance);
+            float startValue = (Mathf.Sqrt(distance) - radius) / reductionDistance;
             startValue = startValue / 0.5f;
             float b = damage;
             float c = 0;
