@@ -119,7 +119,8 @@ public class SkipCinematicCamera : MonoBehaviour
     {
         if (isActive == true)
         {
-            fade.guiTexture.color = new Color(1, 1, 1, fadeAlpha);
+            if (fade != null)
+                fade.guiTexture.color = new Color(1, 1, 1, fadeAlpha);
 
             if (fadeFlag == false)
             {
@@ -141,7 +142,8 @@ public class SkipCinematicCamera : MonoBehaviour
                 {
                     fadeAlpha = 0.0f;
 
-                    Destroy(fade.gameObject);
+                    if (fade != null)
+                        Destroy(fade.gameObject);
                     Destroy(gameObject);
                 }
             }
