@@ -19,6 +19,7 @@ public class VehicleBase : Blink{
 	
 	protected Transform audioListener;
 	public bool useFake3DAudio = false;
+	private bool isAudioPausedByGame = false;
 	public float fake3DAudioVolumeMax = 1;
 	public float fake3DAudioDistanceMax = 75;
 	
@@ -71,8 +72,17 @@ public class VehicleBase : Blink{
 	protected override void Update(){
 		base.Update();
 		//set fake3D audio
+		if(!PauseGame.IsPaused() && isAudioPausedByGame){
+			isAudioPausedByGame = false;
+			if(audio != null){
+				audio.Play();
+			}
+		}
 		if(PauseGame.IsPaused()){
 			if(audio != null){
+				if(audio.isPlaying){
+					isAudioPausedByGame = true;
+				}
 				audio.Pause();
 			}
 		} else if(useFake3DAudio){
