@@ -33,7 +33,7 @@ public class TutorialTextBackground : MonoBehaviour
 	{
 		if (textTransform != null)
 		{
-			if (!textTransform.GetComponent<IxmetecScreenPlacement>().IsStarted())
+			if (!textTransform.GetComponent<EZScreenPlacement>().IsStarted())
 			{
 				return;
 			}
