@@ -1,4 +1,4 @@
-// Job 26: the angry chickens level. Waves of chickens charge the soldier from the spawn points, he shoots
+// The angry chickens level. Waves of chickens charge the soldier from the spawn points, he shoots
 // them, they peck him to death and the level goes to its debrief.
 using UnityEngine;
 using UnityEngine.StandIn;

@@ -1,4 +1,4 @@
-// Job 14: the boot camp. Its tasks advance at each tutorial point, the landing zone ends it (achievement,
+// The boot camp. Its tasks advance at each tutorial point, the landing zone ends it (achievement,
 // tutorial accomplished, campaign progress, save) and losing every soldier fails it.
 using UnityEngine;
 using UnityEngine.StandIn;

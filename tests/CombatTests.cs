@@ -1,4 +1,4 @@
-// Job 15: combat in a mission. A tapped enemy is shot until it dies and pays command points with the
+// Combat in a mission. A tapped enemy is shot until it dies and pays command points with the
 // multiplier, enemies shoot back, a grenade dragged from the HUD, a tank's shell, an explosive barrel and
 // area damage hurt what they reach.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 17: the in-mission HQ store and quick buys paid with command points, and the map menu's intel pack.
+// The in-mission HQ store and quick buys paid with command points, and the map menu's intel pack.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;

@@ -1,4 +1,4 @@
-// Job 21: the zombie leaderboard and the recharge ranking, filled from the server's messages as the device
+// The zombie leaderboard and the recharge ranking, filled from the server's messages as the device
 // passes them to AndroidToU3DUIMsgCtrl; the nickname change with its length rule; the daily reward claim.
 using System.Collections.Generic;
 using UnityEngine;

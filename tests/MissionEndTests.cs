@@ -1,4 +1,4 @@
-// Job 18: the mission ends (won, lost, extracted, aborted); a lost squad continues for real money or with a
+// The mission ends (won, lost, extracted, aborted); a lost squad continues for real money or with a
 // specialist on trial; the debrief counts the score, lights the stars, pays the command points, unlocks and
 // saves the next level and revives a fallen soldier for 5 medals.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 25: pausing a mission. The HUD (InGameButtonsNew, put in the level by InGameButtonsInit) pauses the game
+// Pausing a mission. The HUD (InGameButtonsNew, put in the level by InGameButtonsInit) pauses the game
 // through PauseGame while one of its menus shows: the HQ store in a mission, the zombie pause menu in zombie and
 // bonus levels. The older PauseMenu pauses, sells the airdrops for command points and resumes.
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Job 16: pickups in a level: dog tags (medals), intel, Murphy's combat quotes, WMDs, enemy drops, airdrops
+// Pickups in a level: dog tags (medals), intel, Murphy's combat quotes, WMDs, enemy drops, airdrops
 // with ammunition, supply crates and snowmen.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 15: the squad moves where the player taps, a freed prisoner follows it and goes on to its end point.
+// The squad moves where the player taps, a freed prisoner follows it and goes on to its end point.
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;

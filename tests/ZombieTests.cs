@@ -1,4 +1,4 @@
-// Job 19: zombie mode. A zombie level as its scene holds it (LevelSettings, the ZombieEndCheck tagged LevelEnd,
+// Zombie mode. A zombie level as its scene holds it (LevelSettings, the ZombieEndCheck tagged LevelEnd,
 // the level's EnemyWaves, soldiers, the zombie HUD with its pause menu and debrief); the waves, the score from
 // zombie drops, the squad's death, the debrief refusing the score submit behind CreakPro, pause, swap points, air drops.
 using UnityEngine;
