@@ -179,14 +179,14 @@ public class UpgradeLogic : MonoBehaviour
 	private void SetIconBars()
 	{
 		int count = scrollList.Count;
-		int num = 0;
-		while (num < count)
+		int i = 0;
+		while (i < count)
 		{
-			GameObject gameObject = scrollList.sceneItems[num];
+			GameObject gameObject = scrollList.sceneItems[i];
 			Transform transform = gameObject.transform.FindChild("BarCurrent");
 			transform.GetComponent<ProgressBarSize>().barSize = PlayerUpgrades.GetLevel(gameObject.transform.FindChild("Item").FindChild("itemLogic").GetComponent<UpgradeItemButton>().itemId);
 			transform.GetComponent<ProgressBarSize>().ForceUpdate();
-			num++;
+			i++;
 		}
 	}
 
@@ -577,13 +577,13 @@ public class UpgradeLogic : MonoBehaviour
 			buySectionOriginalPos = buySectionGO.transform.localPosition;
 			buySectionOriginalPos.y += 11f;
 		}
-		Vector3 vector = progressBarOriginalPos;
-		vector.x -= 45f;
-		progressBarGO.transform.localPosition = vector;
-		vector = buySectionGO.transform.localPosition;
-		vector.x += 100f;
-		vector.y += 11f;
-		buySectionGO.transform.localPosition = vector;
+		Vector3 position = progressBarOriginalPos;
+		position.x -= 45f;
+		progressBarGO.transform.localPosition = position;
+		position = buySectionGO.transform.localPosition;
+		position.x += 100f;
+		position.y += 11f;
+		buySectionGO.transform.localPosition = position;
 		iTween.MoveTo(rings.gameObject, iTween.Hash(new object[]
 		{
 			"position",
@@ -595,8 +595,8 @@ public class UpgradeLogic : MonoBehaviour
 			"delay",
 			0.2f
 		}));
-		float num = 0.25f;
-		float num2 = 0.2f;
+		float delay = 0.25f;
+		float time = 0.2f;
 		iTween.MoveTo(progressBarGO, iTween.Hash(new object[]
 		{
 			"position",
@@ -604,15 +604,12 @@ public class UpgradeLogic : MonoBehaviour
 			"easeType",
 			"linear",
 			"time",
-			num2,
+			time,
 			"isLocal",
 			true,
 			"delay",
-			num
+			delay
 		}));
-		num += num2;
-		num -= num2;
-		num2 = 0.2f;
 		iTween.MoveTo(buySectionGO, iTween.Hash(new object[]
 		{
 			"position",
@@ -620,25 +617,24 @@ public class UpgradeLogic : MonoBehaviour
 			"easeType",
 			"linear",
 			"time",
-			num2,
+			time,
 			"isLocal",
 			true,
 			"delay",
-			num
+			delay
 		}));
 		StartCoroutine(ScaleAnimatedObjects(Vector3.one, 0.25f));
-		int num3 = scrollList.sceneItems.Length;
-		num2 = 0.2f;
-		Vector3 one = new Vector3(1.2f, 1.2f, 1.2f);
-		for (int i = 0; i < num3; i++)
+		int count = scrollList.sceneItems.Length;
+		Vector3 popScale = new Vector3(1.2f, 1.2f, 1.2f);
+		for (int i = 0; i < count; i++)
 		{
 			if (scrollList.sceneItems[i].gameObject.active)
 			{
 				Vector3 localPosition = scrollList.sceneItems[i].transform.localPosition;
-				vector = scrollList.sceneItems[i].transform.localPosition;
-				vector.y -= 50f;
+				position = scrollList.sceneItems[i].transform.localPosition;
+				position.y -= 50f;
 				scrollList.sceneItems[i].transform.localScale = Vector3.zero;
-				scrollList.sceneItems[i].transform.localPosition = vector;
+				scrollList.sceneItems[i].transform.localPosition = position;
 				iTween.MoveTo(scrollList.sceneItems[i].gameObject, iTween.Hash(new object[]
 				{
 					"position",
@@ -648,20 +644,20 @@ public class UpgradeLogic : MonoBehaviour
 					"easeType",
 					"linear",
 					"time",
-					num2,
+					time,
 					"delay",
-					num
+					delay
 				}));
 				iTween.ScaleTo(scrollList.sceneItems[i].gameObject, iTween.Hash(new object[]
 				{
 					"scale",
-					one,
+					popScale,
 					"easeType",
 					"easeOutExpo",
 					"time",
 					0.5f,
 					"delay",
-					num + num2 - 0.1f
+					delay + time - 0.1f
 				}));
 				iTween.ScaleTo(scrollList.sceneItems[i].gameObject, iTween.Hash(new object[]
 				{
@@ -672,12 +668,12 @@ public class UpgradeLogic : MonoBehaviour
 					"time",
 					0.5f,
 					"delay",
-					num + num2 + 0.1f - 0.1f
+					delay + time + 0.1f - 0.1f
 				}));
-				num += 0.05f;
+				delay += 0.05f;
 			}
 		}
-		StartCoroutine(AnimateInEnd(num + num2));
+		StartCoroutine(AnimateInEnd(delay + time));
 	}
 
 	private IEnumerator AnimateInEnd(float time)
@@ -688,25 +684,25 @@ public class UpgradeLogic : MonoBehaviour
 
 	public void AnimateOut()
 	{
-		float num = 0f;
-		int num2 = scrollList.sceneItems.Length;
-		float num3 = 0.2f;
-		Vector3 vector = new Vector3(-200f, 0f, 0f);
+		float delay = 0f;
+		int count = scrollList.sceneItems.Length;
+		float time = 0.2f;
+		Vector3 position = new Vector3(-200f, 0f, 0f);
 		iTween.MoveTo(rings.gameObject, iTween.Hash(new object[]
 		{
 			"position",
-			vector,
+			position,
 			"isLocal",
 			true,
 			"time",
-			num3,
+			time,
 			"delay",
-			num
+			delay
 		}));
-		for (int i = num2 - 1; i >= 0; i--)
+		for (int i = count - 1; i >= 0; i--)
 		{
-			vector = scrollList.sceneItems[i].transform.localPosition;
-			vector.y = -50f;
+			position = scrollList.sceneItems[i].transform.localPosition;
+			position.y = -50f;
 			iTween[] components = scrollList.sceneItems[i].GetComponents<iTween>();
 			for (int j = 0; j < components.Length; j++)
 			{
@@ -717,51 +713,51 @@ public class UpgradeLogic : MonoBehaviour
 				iTween.MoveTo(scrollList.sceneItems[i].gameObject, iTween.Hash(new object[]
 				{
 					"position",
-					vector,
+					position,
 					"isLocal",
 					true,
 					"easeType",
 					"linear",
 					"time",
-					num3,
+					time,
 					"delay",
-					num
+					delay
 				}));
-				num += 0.05f;
+				delay += 0.05f;
 			}
 		}
-		num = 0f;
+		delay = 0f;
         buySectionGO.transform.localPosition = buySectionOriginalPos;
-		vector = buySectionGO.transform.localPosition;
-		vector.x += 100f;
+		position = buySectionGO.transform.localPosition;
+		position.x += 100f;
 		iTween.MoveTo(buySectionGO, iTween.Hash(new object[]
 		{
 			"position",
-			vector,
+			position,
 			"easeType",
 			"linear",
 			"time",
-			num3,
+			time,
 			"isLocal",
 			true,
 			"delay",
-			num
+			delay
 		}));
         progressBarGO.transform.localPosition = progressBarOriginalPos;
-		vector = progressBarOriginalPos;
-		vector.x -= 45f;
+		position = progressBarOriginalPos;
+		position.x -= 45f;
 		iTween.MoveTo(progressBarGO, iTween.Hash(new object[]
 		{
 			"position",
-			vector,
+			position,
 			"easeType",
 			"linear",
 			"time",
-			num3,
+			time,
 			"isLocal",
 			true,
 			"delay",
-			num
+			delay
 		}));
 		StartCoroutine(ScaleAnimatedObjects(Vector3.zero, 0.25f));
 	}
