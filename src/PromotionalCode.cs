@@ -6,10 +6,6 @@ using UnityEngine;
 
 public class PromotionalCode : MonoBehaviour
 {
-	private static Dictionary<string, int> ow;
-
-	private static Dictionary<string, int> ox;
-
 	private string _deviceUniqueIdentifier;
 
 	private string serverURL = "http://promo-server.example/tt2/securitythroughobscurity.php";
@@ -83,7 +79,7 @@ public class PromotionalCode : MonoBehaviour
 	private IEnumerator WaitForRequest(WWW www)
 	{
 		yield return www;
-		bool flag = false;
+		bool isRewarded = false;
 		if (www.error == null)
 		{
 			str_serverReply = www.data;
@@ -94,15 +90,14 @@ public class PromotionalCode : MonoBehaviour
 			str_serverReply = "ERROR";
 			Debug.Log("WWW Error: " + www.error);
 		}
-		success = ((ErrorHandler() == 0) ? true : false);
+		success = ErrorHandler() == 0;
 		if (success)
 		{
 			Debug.Log("Database Accessed");
-			bool flag2 = ApplyReward();
-			if (flag2)
+			if (ApplyReward())
 			{
 				Debug.Log("Applied Rewards");
-				flag = true;
+				isRewarded = true;
 			}
 			else
 			{
@@ -125,7 +120,7 @@ public class PromotionalCode : MonoBehaviour
 		}
 		if (redeemCode != null)
 		{
-			redeemCode.Popup(flag);
+			redeemCode.Popup(isRewarded);
 		}
 	}
 
@@ -149,15 +144,15 @@ public class PromotionalCode : MonoBehaviour
 		awards = str_serverReply.Split('.');
 		try
 		{
-			int num = Convert.ToInt32(awards[0]);
-			int num2 = Convert.ToInt32(awards[1]);
-			cpReward = num;
-			medalReward = num2;
-			CommandPoints.AddCommandPoints(num);
-			DogTags.AddDogTags(num2);
+			int cp = Convert.ToInt32(awards[0]);
+			int medals = Convert.ToInt32(awards[1]);
+			cpReward = cp;
+			medalReward = medals;
+			CommandPoints.AddCommandPoints(cp);
+			DogTags.AddDogTags(medals);
 			if (MM.useTalkingdata())
 			{
-				TDGAVirtualCurrency.OnReward(num2, "由兑换码");
+				TDGAVirtualCurrency.OnReward(medals, "由兑换码");
 			}
 		}
 		catch (Exception)
