@@ -123,21 +123,21 @@ public static class PlayerInventory
 	{
 		if (itemName == ItemBase.ItemName.Grenade)
 		{
-			bool flag = PlayerInventory.DoesPlayerHave(itemName);
-			bool flag2 = PlayerInventory.DoesPlayerHave(ItemBase.ItemName.Grenade_Temp);
-			return flag || flag2;
+			bool hasItem = PlayerInventory.DoesPlayerHave(itemName);
+			bool hasTemp = PlayerInventory.DoesPlayerHave(ItemBase.ItemName.Grenade_Temp);
+			return hasItem || hasTemp;
 		}
 		if (itemName == ItemBase.ItemName.Bazooka)
 		{
-			bool flag3 = PlayerInventory.DoesPlayerHave(itemName);
-			bool flag4 = PlayerInventory.DoesPlayerHave(ItemBase.ItemName.Bazooka_Temp);
-			return flag3 || flag4;
+			bool hasItem = PlayerInventory.DoesPlayerHave(itemName);
+			bool hasTemp = PlayerInventory.DoesPlayerHave(ItemBase.ItemName.Bazooka_Temp);
+			return hasItem || hasTemp;
 		}
 		if (itemName == ItemBase.ItemName.AirStrike)
 		{
-			bool flag5 = PlayerInventory.DoesPlayerHave(itemName);
-			bool flag6 = PlayerInventory.DoesPlayerHave(ItemBase.ItemName.AirStrike_Temp);
-			return flag5 || flag6;
+			bool hasItem = PlayerInventory.DoesPlayerHave(itemName);
+			bool hasTemp = PlayerInventory.DoesPlayerHave(ItemBase.ItemName.AirStrike_Temp);
+			return hasItem || hasTemp;
 		}
 		return PlayerInventory.DoesPlayerHave(itemName);
 	}
@@ -235,39 +235,38 @@ public static class PlayerInventory
 	public static bool[] SavePermanents()
 	{
 		ItemBase[] itemsOfCategory = PlayerInventory.GetItemsOfCategory(ItemBase.ItemCategory.PermanentBoosts);
-		bool[] array = new bool[itemsOfCategory.Length];
-		int num = 0;
+		bool[] saved = new bool[itemsOfCategory.Length];
+		int index = 0;
 		for (int i = 0; i < itemsOfCategory.Length; i++)
 		{
-			array[num] = itemsOfCategory[i].IsAmountMoreThanZero();
-			num++;
+			saved[index] = itemsOfCategory[i].IsAmountMoreThanZero();
+			index++;
 		}
-		return array;
+		return saved;
 	}
 
 	public static void LoadPermanents(bool[] permanentData)
 	{
-		int num = 0;
+		int index = 0;
 		foreach (KeyValuePair<ItemBase.ItemName, ItemBase> keyValuePair in PlayerInventory.dict)
 		{
 			ItemBase value = keyValuePair.Value;
 			if (value.GetItemCategory() == ItemBase.ItemCategory.PermanentBoosts)
 			{
-				if (num < permanentData.Length && permanentData[num])
+				if (index < permanentData.Length && permanentData[index])
 				{
 					value.SetAmountToMax();
 				}
-				num++;
+				index++;
 			}
 		}
 	}
 
 	public static bool[] SavePackState()
 	{
-		int num = 1;
-		bool[] array = new bool[num];
-		array[0] = PlayerInventory.GetItem(ItemBase.ItemName.NewYearPack).IsAmountMoreThanZero();
-		return array;
+		bool[] saved = new bool[1];
+		saved[0] = PlayerInventory.GetItem(ItemBase.ItemName.NewYearPack).IsAmountMoreThanZero();
+		return saved;
 	}
 
 	public static void LoadSavePackState(bool[] permanentData)
@@ -280,10 +279,9 @@ public static class PlayerInventory
 
 	public static bool[] SaveBonusLevel()
 	{
-		int num = 1;
-		bool[] array = new bool[num];
-		array[0] = PlayerInventory.GetItem(ItemBase.ItemName.UnlockBonusLevel).IsAmountMoreThanZero();
-		return array;
+		bool[] saved = new bool[1];
+		saved[0] = PlayerInventory.GetItem(ItemBase.ItemName.UnlockBonusLevel).IsAmountMoreThanZero();
+		return saved;
 	}
 
 	public static void LoadSaveBonusLevel(bool[] permanentData)
@@ -297,13 +295,13 @@ public static class PlayerInventory
 	public static bool[] SaveUniforms()
 	{
 		ItemBase[] itemsOfCategory = PlayerInventory.GetItemsOfCategory(ItemBase.ItemCategory.Uniforms);
-		bool[] array = new bool[itemsOfCategory.Length];
+		bool[] saved = new bool[itemsOfCategory.Length];
 		for (int i = 0; i < itemsOfCategory.Length; i++)
 		{
-			int num = (int)(itemsOfCategory[i].GetItemName() - ItemBase.ItemName.Uniform01);
-			array[num] = itemsOfCategory[i].IsAmountMoreThanZero();
+			int index = (int)(itemsOfCategory[i].GetItemName() - ItemBase.ItemName.Uniform01);
+			saved[index] = itemsOfCategory[i].IsAmountMoreThanZero();
 		}
-		return array;
+		return saved;
 	}
 
 	public static void LoadUniforms(bool[] uniformData)
@@ -314,8 +312,8 @@ public static class PlayerInventory
 			ItemBase value = keyValuePair.Value;
 			if (value.GetItemCategory() == ItemBase.ItemCategory.Uniforms)
 			{
-				int num = (int)(key - ItemBase.ItemName.Uniform01);
-				if (num < uniformData.Length && uniformData[num])
+				int index = (int)(key - ItemBase.ItemName.Uniform01);
+				if (index < uniformData.Length && uniformData[index])
 				{
 					value.SetAmountToMax();
 				}
@@ -326,13 +324,13 @@ public static class PlayerInventory
 	public static bool[] SaveWeapons()
 	{
 		ItemBase[] itemsOfCategory = PlayerInventory.GetItemsOfCategory(ItemBase.ItemCategory.Weapon);
-		bool[] array = new bool[itemsOfCategory.Length];
+		bool[] saved = new bool[itemsOfCategory.Length];
 		for (int i = 0; i < itemsOfCategory.Length; i++)
 		{
-			int num = (int)(itemsOfCategory[i].GetItemName() - ItemBase.ItemName.WeaponsBazooka);
-			array[num] = itemsOfCategory[i].IsAmountMoreThanZero();
+			int index = (int)(itemsOfCategory[i].GetItemName() - ItemBase.ItemName.WeaponsBazooka);
+			saved[index] = itemsOfCategory[i].IsAmountMoreThanZero();
 		}
-		return array;
+		return saved;
 	}
 
 	public static void LoadWeapons(bool[] weaponData)
@@ -343,8 +341,8 @@ public static class PlayerInventory
 			ItemBase value = keyValuePair.Value;
 			if (value.GetItemCategory() == ItemBase.ItemCategory.Weapon)
 			{
-				int num = (int)(key - ItemBase.ItemName.WeaponsBazooka);
-				if (num < weaponData.Length && weaponData[num])
+				int index = (int)(key - ItemBase.ItemName.WeaponsBazooka);
+				if (index < weaponData.Length && weaponData[index])
 				{
 					value.SetAmountToMax();
 				}
@@ -355,13 +353,13 @@ public static class PlayerInventory
 	public static bool[] SaveSpecialistUnlocks()
 	{
 		ItemBase[] itemsOfCategory = PlayerInventory.GetItemsOfCategory(ItemBase.ItemCategory.SpecialistUnlock);
-		bool[] array = new bool[itemsOfCategory.Length];
+		bool[] saved = new bool[itemsOfCategory.Length];
 		for (int i = 0; i < itemsOfCategory.Length; i++)
 		{
-			int num = (int)(itemsOfCategory[i].GetItemName() - ItemBase.ItemName.DeltaForceSoldierUnlock);
-			array[num] = itemsOfCategory[i].IsAmountMoreThanZero();
+			int index = (int)(itemsOfCategory[i].GetItemName() - ItemBase.ItemName.DeltaForceSoldierUnlock);
+			saved[index] = itemsOfCategory[i].IsAmountMoreThanZero();
 		}
-		return array;
+		return saved;
 	}
 
 	public static void LoadSpecialistUnlocks(bool[] unlockData)
@@ -372,8 +370,8 @@ public static class PlayerInventory
 			ItemBase value = keyValuePair.Value;
 			if (value.GetItemCategory() == ItemBase.ItemCategory.SpecialistUnlock)
 			{
-				int num = (int)(key - ItemBase.ItemName.DeltaForceSoldierUnlock);
-				if (num < unlockData.Length && unlockData[num])
+				int index = (int)(key - ItemBase.ItemName.DeltaForceSoldierUnlock);
+				if (index < unlockData.Length && unlockData[index])
 				{
 					value.SetAmountToMax();
 				}
@@ -430,14 +428,14 @@ public static class PlayerInventory
 	public static bool[] SaveZombieLevels()
 	{
 		ItemBase[] itemsOfCategory = PlayerInventory.GetItemsOfCategory(ItemBase.ItemCategory.ZombieLevel);
-		bool[] array = new bool[itemsOfCategory.Length];
+		bool[] saved = new bool[itemsOfCategory.Length];
 		for (int i = 0; i < itemsOfCategory.Length; i++)
 		{
-			string text = itemsOfCategory[i].GetItemName().ToString();
-			int num = int.Parse(text.Substring(text.Length - 1)) - 1;
-			array[num] = itemsOfCategory[num].IsAmountMoreThanZero();
+			string name = itemsOfCategory[i].GetItemName().ToString();
+			int index = int.Parse(name.Substring(name.Length - 1)) - 1;
+			saved[index] = itemsOfCategory[index].IsAmountMoreThanZero();
 		}
-		return array;
+		return saved;
 	}
 
 	public static void LoadZombieLevels(bool[] zombieLevelData)
@@ -448,9 +446,9 @@ public static class PlayerInventory
 			ItemBase value = keyValuePair.Value;
 			if (value.GetItemCategory() == ItemBase.ItemCategory.ZombieLevel)
 			{
-				string text = key.ToString();
-				int num = int.Parse(text.Substring(text.Length - 1)) - 1;
-				if (num < zombieLevelData.Length && zombieLevelData[num])
+				string name = key.ToString();
+				int index = int.Parse(name.Substring(name.Length - 1)) - 1;
+				if (index < zombieLevelData.Length && zombieLevelData[index])
 				{
 					value.SetAmountToMax();
 				}
