@@ -125,13 +125,13 @@ public static class PlayerUpgrades
 
 	private static float UpdateValue(Type type)
 	{
-		int num = GetLevel(type) - 1;
-		if (num < 0)
+		int levelIndex = GetLevel(type) - 1;
+		if (levelIndex < 0)
 		{
-			num = 0;
+			levelIndex = 0;
 			return 0f;
 		}
-		return GetValue(type, num);
+		return GetValue(type, levelIndex);
 	}
 
 	public static void UpdateValues()
@@ -146,10 +146,10 @@ public static class PlayerUpgrades
 
 	public static void SetAllUpgradeLevels(int[] levels)
 	{
-		int num = levels.Length;
+		int count = levels.Length;
 		for (int i = 1; i < 8; i++)
 		{
-			if (i - 1 < num)
+			if (i - 1 < count)
 			{
 				SetLevel((Type)i, levels[i - 1]);
 			}
@@ -195,30 +195,30 @@ public static class PlayerUpgrades
 
 	public static int getMaxCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < 7; i++)
 		{
 			if (GetLevel((Type)(1 + i)) == 5)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public static void ParseSeverEquipmentPrice(string price)
 	{
-		string text = "3000:0|5000:0|7000:0|12000:0|0:100#2000:0|3000:0|5000:0|10000:0|0:100#2000:0|3000:0|5000:0|10000:0|0:100#2000:0|3000:0|5000:0|10000:0|0:100#1000:0|3000:0|5000:0|10000:0|0:40#1000:0|3000:0|5000:0|10000:0|0:40#2000:0|3000:0|5000:0|10000:0|0:100";
-		string[] array = new string[7];
-		string[] array2 = new string[5];
-		string[] array3 = new string[2];
+		string defaultPrice = "3000:0|5000:0|7000:0|12000:0|0:100#2000:0|3000:0|5000:0|10000:0|0:100#2000:0|3000:0|5000:0|10000:0|0:100#2000:0|3000:0|5000:0|10000:0|0:100#1000:0|3000:0|5000:0|10000:0|0:40#1000:0|3000:0|5000:0|10000:0|0:40#2000:0|3000:0|5000:0|10000:0|0:100";
+		string[] typePrices = new string[7];
+		string[] levelPrices = new string[5];
+		string[] cpAndMedals = new string[2];
 		if (price == null || price == string.Empty)
 		{
-			string text2 = string.Empty;
-			text2 = PlayerPrefs.GetString("GetAllEquipmentPrice");
-			if (text2 == string.Empty)
+			string savedPrice = string.Empty;
+			savedPrice = PlayerPrefs.GetString("GetAllEquipmentPrice");
+			if (savedPrice == string.Empty)
 			{
-				price = text;
+				price = defaultPrice;
 			}
 			else
 			{
@@ -227,160 +227,159 @@ public static class PlayerUpgrades
 		}
 		else if (price.Length < 200)
 		{
-			price = text;
+			price = defaultPrice;
 		}
 		else
 		{
 			PlayerPrefs.SetString("GetAllEquipmentPrice", price);
 		}
-		array = price.Split('#');
-		int num = 1;
+		typePrices = price.Split('#');
 		equipprice.Clear();
-		for (int num2 = 0; num2 < array.Length; num2++)
+		for (int typeIndex = 0; typeIndex < typePrices.Length; typeIndex++)
 		{
-			array2 = array[num2].Split('|');
-			for (int num3 = 0; num3 < array2.Length; num3++)
+			levelPrices = typePrices[typeIndex].Split('|');
+			for (int levelIndex = 0; levelIndex < levelPrices.Length; levelIndex++)
 			{
-				array3 = array2[num3].Split(':');
-				switch (num2)
+				cpAndMedals = levelPrices[levelIndex].Split(':');
+				switch (typeIndex)
 				{
 				case 0:
-					switch (num3)
+					switch (levelIndex)
 					{
 					case 0:
-						equipprice.Add(ItemBase.ItemName.Armor1, array3);
+						equipprice.Add(ItemBase.ItemName.Armor1, cpAndMedals);
 						break;
 					case 1:
-						equipprice.Add(ItemBase.ItemName.Armor2, array3);
+						equipprice.Add(ItemBase.ItemName.Armor2, cpAndMedals);
 						break;
 					case 2:
-						equipprice.Add(ItemBase.ItemName.Armor3, array3);
+						equipprice.Add(ItemBase.ItemName.Armor3, cpAndMedals);
 						break;
 					case 3:
-						equipprice.Add(ItemBase.ItemName.Armor4, array3);
+						equipprice.Add(ItemBase.ItemName.Armor4, cpAndMedals);
 						break;
 					case 4:
-						equipprice.Add(ItemBase.ItemName.Armor5, array3);
+						equipprice.Add(ItemBase.ItemName.Armor5, cpAndMedals);
 						break;
 					}
 					break;
 				case 1:
-					switch (num3)
+					switch (levelIndex)
 					{
 					case 0:
-						equipprice.Add(ItemBase.ItemName.Barrel1, array3);
+						equipprice.Add(ItemBase.ItemName.Barrel1, cpAndMedals);
 						break;
 					case 1:
-						equipprice.Add(ItemBase.ItemName.Barrel2, array3);
+						equipprice.Add(ItemBase.ItemName.Barrel2, cpAndMedals);
 						break;
 					case 2:
-						equipprice.Add(ItemBase.ItemName.Barrel3, array3);
+						equipprice.Add(ItemBase.ItemName.Barrel3, cpAndMedals);
 						break;
 					case 3:
-						equipprice.Add(ItemBase.ItemName.Barrel4, array3);
+						equipprice.Add(ItemBase.ItemName.Barrel4, cpAndMedals);
 						break;
 					case 4:
-						equipprice.Add(ItemBase.ItemName.Barrel5, array3);
+						equipprice.Add(ItemBase.ItemName.Barrel5, cpAndMedals);
 						break;
 					}
 					break;
 				case 2:
-					switch (num3)
+					switch (levelIndex)
 					{
 					case 0:
-						equipprice.Add(ItemBase.ItemName.Magazine1, array3);
+						equipprice.Add(ItemBase.ItemName.Magazine1, cpAndMedals);
 						break;
 					case 1:
-						equipprice.Add(ItemBase.ItemName.Magazine2, array3);
+						equipprice.Add(ItemBase.ItemName.Magazine2, cpAndMedals);
 						break;
 					case 2:
-						equipprice.Add(ItemBase.ItemName.Magazine3, array3);
+						equipprice.Add(ItemBase.ItemName.Magazine3, cpAndMedals);
 						break;
 					case 3:
-						equipprice.Add(ItemBase.ItemName.Magazine4, array3);
+						equipprice.Add(ItemBase.ItemName.Magazine4, cpAndMedals);
 						break;
 					case 4:
-						equipprice.Add(ItemBase.ItemName.Magazine5, array3);
+						equipprice.Add(ItemBase.ItemName.Magazine5, cpAndMedals);
 						break;
 					}
 					break;
 				case 3:
-					switch (num3)
+					switch (levelIndex)
 					{
 					case 0:
-						equipprice.Add(ItemBase.ItemName.Muzzle1, array3);
+						equipprice.Add(ItemBase.ItemName.Muzzle1, cpAndMedals);
 						break;
 					case 1:
-						equipprice.Add(ItemBase.ItemName.Muzzle2, array3);
+						equipprice.Add(ItemBase.ItemName.Muzzle2, cpAndMedals);
 						break;
 					case 2:
-						equipprice.Add(ItemBase.ItemName.Muzzle3, array3);
+						equipprice.Add(ItemBase.ItemName.Muzzle3, cpAndMedals);
 						break;
 					case 3:
-						equipprice.Add(ItemBase.ItemName.Muzzle4, array3);
+						equipprice.Add(ItemBase.ItemName.Muzzle4, cpAndMedals);
 						break;
 					case 4:
-						equipprice.Add(ItemBase.ItemName.Muzzle5, array3);
+						equipprice.Add(ItemBase.ItemName.Muzzle5, cpAndMedals);
 						break;
 					}
 					break;
 				case 4:
-					switch (num3)
+					switch (levelIndex)
 					{
 					case 0:
-						equipprice.Add(ItemBase.ItemName.Boots1, array3);
+						equipprice.Add(ItemBase.ItemName.Boots1, cpAndMedals);
 						break;
 					case 1:
-						equipprice.Add(ItemBase.ItemName.Boots2, array3);
+						equipprice.Add(ItemBase.ItemName.Boots2, cpAndMedals);
 						break;
 					case 2:
-						equipprice.Add(ItemBase.ItemName.Boots3, array3);
+						equipprice.Add(ItemBase.ItemName.Boots3, cpAndMedals);
 						break;
 					case 3:
-						equipprice.Add(ItemBase.ItemName.Boots4, array3);
+						equipprice.Add(ItemBase.ItemName.Boots4, cpAndMedals);
 						break;
 					case 4:
-						equipprice.Add(ItemBase.ItemName.Boots5, array3);
+						equipprice.Add(ItemBase.ItemName.Boots5, cpAndMedals);
 						break;
 					}
 					break;
 				case 5:
-					switch (num3)
+					switch (levelIndex)
 					{
 					case 0:
-						equipprice.Add(ItemBase.ItemName.Rank1, array3);
+						equipprice.Add(ItemBase.ItemName.Rank1, cpAndMedals);
 						break;
 					case 1:
-						equipprice.Add(ItemBase.ItemName.Rank2, array3);
+						equipprice.Add(ItemBase.ItemName.Rank2, cpAndMedals);
 						break;
 					case 2:
-						equipprice.Add(ItemBase.ItemName.Rank3, array3);
+						equipprice.Add(ItemBase.ItemName.Rank3, cpAndMedals);
 						break;
 					case 3:
-						equipprice.Add(ItemBase.ItemName.Rank4, array3);
+						equipprice.Add(ItemBase.ItemName.Rank4, cpAndMedals);
 						break;
 					case 4:
-						equipprice.Add(ItemBase.ItemName.Rank5, array3);
+						equipprice.Add(ItemBase.ItemName.Rank5, cpAndMedals);
 						break;
 					}
 					break;
 				case 6:
-					switch (num3)
+					switch (levelIndex)
 					{
 					case 0:
-						equipprice.Add(ItemBase.ItemName.Scope1, array3);
+						equipprice.Add(ItemBase.ItemName.Scope1, cpAndMedals);
 						break;
 					case 1:
-						equipprice.Add(ItemBase.ItemName.Scope2, array3);
+						equipprice.Add(ItemBase.ItemName.Scope2, cpAndMedals);
 						break;
 					case 2:
-						equipprice.Add(ItemBase.ItemName.Scope3, array3);
+						equipprice.Add(ItemBase.ItemName.Scope3, cpAndMedals);
 						break;
 					case 3:
-						equipprice.Add(ItemBase.ItemName.Scope4, array3);
+						equipprice.Add(ItemBase.ItemName.Scope4, cpAndMedals);
 						break;
 					case 4:
-						equipprice.Add(ItemBase.ItemName.Scope5, array3);
+						equipprice.Add(ItemBase.ItemName.Scope5, cpAndMedals);
 						break;
 					}
 					break;
