@@ -519,11 +519,11 @@ public static class PlayerInventory
 		int amount4 = PlayerInventory.dictItemUse[ItemBase.ItemName.Bazooka_Temp].GetAmount();
 		int amount5 = PlayerInventory.dictItemUse[ItemBase.ItemName.AirStrike].GetAmount();
 		int amount6 = PlayerInventory.dictItemUse[ItemBase.ItemName.AirStrike_Temp].GetAmount();
-		string text = string.Empty + (MenuProperties.nextLevel * 10 + LevelStatics.GetLevelStars());
+		string levelAndStars = string.Empty + (MenuProperties.nextLevel * 10 + LevelStatics.GetLevelStars());
 		Statistics.sendSuc(Statistics.Event_MainID_UseItem, ItemBase.ItemName.Grenade.ToString(), string.Concat(new string[]
 		{
 			string.Empty,
-			text,
+			levelAndStars,
 			"|",
 			string.Empty + amount,
 			"|",
@@ -532,7 +532,7 @@ public static class PlayerInventory
 		Statistics.sendSuc(Statistics.Event_MainID_UseItem, ItemBase.ItemName.Bazooka.ToString(), string.Concat(new string[]
 		{
 			string.Empty,
-			text,
+			levelAndStars,
 			"|",
 			string.Empty + amount3,
 			"|",
@@ -541,7 +541,7 @@ public static class PlayerInventory
 		Statistics.sendSuc(Statistics.Event_MainID_UseItem, ItemBase.ItemName.AirStrike.ToString(), string.Concat(new string[]
 		{
 			string.Empty,
-			text,
+			levelAndStars,
 			"|",
 			string.Empty + amount5,
 			"|",
@@ -550,38 +550,38 @@ public static class PlayerInventory
 		if (MM.useTalkingdata())
 		{
 			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			bool flag = false;
+			bool isAnyUsed = false;
 			if (amount > 0)
 			{
 				dictionary.Add(TextManager.GetText("GRENADE"), amount);
-				flag = true;
+				isAnyUsed = true;
 			}
 			if (amount2 > 0)
 			{
 				dictionary.Add(TextManager.GetText("GRENADE") + "_Temp", amount2);
-				flag = true;
+				isAnyUsed = true;
 			}
 			if (amount3 > 0)
 			{
 				dictionary.Add(TextManager.GetText("BAZOOKA"), amount3);
-				flag = true;
+				isAnyUsed = true;
 			}
 			if (amount4 > 0)
 			{
 				dictionary.Add(TextManager.GetText("BAZOOKA") + "_Temp", amount4);
-				flag = true;
+				isAnyUsed = true;
 			}
 			if (amount5 > 0)
 			{
 				dictionary.Add(TextManager.GetText("AIRSTRIKE"), amount5);
-				flag = true;
+				isAnyUsed = true;
 			}
 			if (amount6 > 0)
 			{
 				dictionary.Add(TextManager.GetText("AIRSTRIKE") + "_Temp", amount6);
-				flag = true;
+				isAnyUsed = true;
 			}
-			if (flag)
+			if (isAnyUsed)
 			{
 				TalkingDataGA.OnEvent(string.Concat(new object[]
 				{
