@@ -331,11 +331,7 @@ public class Map : MonoBehaviour {
 					case PrimaryMissions.LevelEndModes.Eliminate:
 						GameObject[] eliminatesTargets = ReturnNonNullGameObjects(levelEndCheck.primaryInfantryTargets);
 							
-						int eliminatesOffset = primaryPositions.Length;
-						Array.Resize(ref primaryPositions, eliminatesOffset + eliminatesTargets.Length);
-						for(int j = 0; j < eliminatesTargets.Length; j++){
-							primaryPositions[eliminatesOffset + j] = GetPositionInMap(eliminatesTargets[j].transform.position);
-						}
+						AddPrimaryPositions(eliminatesTargets);
 					break;
 					
 					case PrimaryMissions.LevelEndModes.Resque:
@@ -364,31 +360,19 @@ public class Map : MonoBehaviour {
 					case PrimaryMissions.LevelEndModes.DestroyBuildings:
 						GameObject[] destroyBuildingsTargets = ReturnNonNullGameObjects(levelEndCheck.primaryBuildingTargets);
 						
-						int destroyBuildingsOffset = primaryPositions.Length;
-						Array.Resize(ref primaryPositions, destroyBuildingsOffset + destroyBuildingsTargets.Length);
-						for(int j = 0; j < destroyBuildingsTargets.Length; j++){
-							primaryPositions[destroyBuildingsOffset + j] = GetPositionInMap(destroyBuildingsTargets[j].transform.position);
-						}
+						AddPrimaryPositions(destroyBuildingsTargets);
 					break;
 
 					case PrimaryMissions.LevelEndModes.DestroyAllEnemyBuildings:
 						GameObject[] destroyAllEnemyBuildingsTargets = ReturnNonNullGameObjects(GameObject.FindGameObjectsWithTag("EnemyDestructibleBuilding"));
 						
-						int destroyAllEnemyBuildingsOffset = primaryPositions.Length;
-						Array.Resize(ref primaryPositions, destroyAllEnemyBuildingsOffset + destroyAllEnemyBuildingsTargets.Length);
-						for(int j = 0; j < destroyAllEnemyBuildingsTargets.Length; j++){
-							primaryPositions[destroyAllEnemyBuildingsOffset + j] = GetPositionInMap(destroyAllEnemyBuildingsTargets[j].transform.position);
-						}
+						AddPrimaryPositions(destroyAllEnemyBuildingsTargets);
 					break;
 					
 					case PrimaryMissions.LevelEndModes.DestroyVehicles:
 						GameObject[] destroyVehiclesTargets = ReturnNonNullGameObjects(levelEndCheck.primaryVehicleTargets);
 						
-						int destroyVehiclesOffset = primaryPositions.Length;
-						Array.Resize(ref primaryPositions, destroyVehiclesOffset + destroyVehiclesTargets.Length);
-						for(int j = 0; j < destroyVehiclesTargets.Length; j++){
-							primaryPositions[destroyVehiclesOffset + j] = GetPositionInMap(destroyVehiclesTargets[j].transform.position);
-						}
+						AddPrimaryPositions(destroyVehiclesTargets);
 					break;
 					
 					case PrimaryMissions.LevelEndModes.DestroyAllEnemyVehicles:
@@ -412,11 +396,7 @@ public class Map : MonoBehaviour {
 						
 						GameObject[] destroyAllEnemyVehiclesTargets = ReturnNonNullGameObjects(newListAllVehicles.ToArray());
 						
-						int destroyAllEnemyVehiclesOffset = primaryPositions.Length;
-						Array.Resize(ref primaryPositions, destroyAllEnemyVehiclesOffset + destroyAllEnemyVehiclesTargets.Length);
-						for(int j = 0; j < destroyAllEnemyVehiclesTargets.Length; j++){
-							primaryPositions[destroyAllEnemyVehiclesOffset + j] = GetPositionInMap(destroyAllEnemyVehiclesTargets[j].transform.position);
-						}
+						AddPrimaryPositions(destroyAllEnemyVehiclesTargets);
 					break;
 				}
 				}
@@ -630,6 +610,17 @@ public class Map : MonoBehaviour {
 
 	public bool IsMenuShowing() {
 		return this.isActive;
+	}
+	
+	/**
+	 * Adds the map positions of the targets to the objectives of the other primary modes
+	 */
+	private void AddPrimaryPositions(GameObject[] targets){
+		int offset = primaryPositions.Length;
+		Array.Resize(ref primaryPositions, offset + targets.Length);
+		for(int j = 0; j < targets.Length; j++){
+			primaryPositions[offset + j] = GetPositionInMap(targets[j].transform.position);
+		}
 	}
 	
 	/**
