@@ -572,15 +572,10 @@ public class CharacterEnemySuicide : CharacterEnemy {
 			}
 			
 			//Use the coroutine to wait for the time, then to turn off the emitter
-			CountAreaDamage coroutineHost = features!=null ? features.GetComponent<CountAreaDamage>() : null;
-			if(coroutineHost!=null)
-			{
-				coroutineHost.StartCoroutine(WaitToDestroy(suicideExplosionTime, explosionInstance));
-			}
-			else
-			{
-				StartCoroutine(WaitToDestroy(suicideExplosionTime, explosionInstance));
-			}
+			//on the Features' CountAreaDamage when there is one, as this enemy is destroyed right after
+			CountAreaDamage areaDamageHost = features!=null ? features.GetComponent<CountAreaDamage>() : null;
+			MonoBehaviour coroutineHost = areaDamageHost!=null ? (MonoBehaviour)areaDamageHost : this;
+			coroutineHost.StartCoroutine(WaitToDestroy(suicideExplosionTime, explosionInstance));
 		}
 		
 		//Register this enemy to the CharacterCemetary, the CharacterCemetary will destroy this unit after signle frame delay,
