@@ -15,6 +15,14 @@ public class BonusLevelTests : GameTest
 		device.SendMessage("ReceiveServerData", answer);
 	}
 
+	// The map's bonus level panel, with its buy button.
+	static BuyBonusLevel BonusUnlockProp()
+	{
+		BuyBonusLevel buy = Billing.Child(Make("BonusUnlockProp").transform, "Panel").gameObject.AddComponent<BuyBonusLevel>();
+		buy.Buy_Button = Billing.Child(buy.transform, "Buy").gameObject;
+		return buy;
+	}
+
 	[Fact]
 	public void TheServersBonusDataSetsThePlayCountsAndVipAddsTwo()
 	{
@@ -40,9 +48,7 @@ public class BonusLevelTests : GameTest
 	{
 		Billing.Scene();
 		Billing.Child(Make("MapScreen").transform, "UI").gameObject.AddComponent<MapScreenLogic>().enabled = false;
-		GameObject prop = Make("BonusUnlockProp");
-		BuyBonusLevel buy = Billing.Child(prop.transform, "Panel").gameObject.AddComponent<BuyBonusLevel>();
-		buy.Buy_Button = Billing.Child(buy.transform, "Buy").gameObject;
+		BuyBonusLevel buy = BonusUnlockProp();
 		Frames(1);
 
 		buy.StartGameTank();
@@ -62,13 +68,10 @@ public class BonusLevelTests : GameTest
 	[Fact]
 	public void AnUnlockedBonusLevelStartsWhenTheServerGrantsAPlayAndUsesOne()
 	{
-		MenuProperties.campaignProgress = 3;
 		HostRun.Lines("new AndroidToU3DMsg", "add AndroidToU3DMsg AndroidToU3DUIMsgCtrl", "frames 1");
-		HostRun.Scene("MainMenuNew");
-		HostRun.Lines("frames 2", "click MainScreen/2D/Forward", "frames 20");
+		MapTests.OpenMap(3);
 		MapVisit(GameObject.Find("AndroidToU3DMsg"), BonusData);
-		BuyBonusLevel buy = Billing.Child(Make("BonusUnlockProp").transform, "Panel").gameObject.AddComponent<BuyBonusLevel>();
-		buy.Buy_Button = Billing.Child(buy.transform, "Buy").gameObject;
+		BuyBonusLevel buy = BonusUnlockProp();
 		Device.PayAnswer = Device.Paid;
 		buy.BuyBonus();
 		for (int i = 0; i < 30; i++) Runtime.Step(0.05f);

@@ -6,7 +6,7 @@ public class MapTests : GameTest
 {
 	static MapScreenLogic Map() { return GameObject.Find("MapScreen/UI").GetComponent<MapScreenLogic>(); }
 
-	static void OpenMap(int progress)
+	internal static void OpenMap(int progress)
 	{
 		MenuProperties.campaignProgress = progress;
 		HostRun.Scene("MainMenuNew");
