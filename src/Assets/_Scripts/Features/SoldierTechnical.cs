@@ -386,6 +386,7 @@ public class SoldierTechnical : VehicleMove
 			//Get angle
 			float angle = shootingShuffleBag.Next();
 			Debug.Log(angle);
+			barrel.Rotate(new Vector3(0, angle, 0));
 				
 			//Create ammo and set direction and turret move path
 			if (soldierVehicleType == SoldierVehicleType.SoldierHumveeType)
