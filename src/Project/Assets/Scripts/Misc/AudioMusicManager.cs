@@ -38,6 +38,7 @@ public class AudioMusicManager : MonoBehaviour
 			music.audio.playOnAwake = true;
 			music.audio.loop = true;
 			music.audio.volume = normalVolume;
+			music.audio.Play();
 			
 			enemies = GameObject.FindGameObjectsWithTag("Enemy");
 		}
