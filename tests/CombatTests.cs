@@ -1,8 +1,10 @@
-// Combat in a mission. A tapped enemy is shot until it dies and pays command points with the
-// multiplier, enemies shoot back, a grenade dragged from the HUD, a tank's shell, an explosive barrel and
-// area damage hurt what they reach.
+// Combat in a mission. The battle music plays, a tapped enemy is shot until it dies and pays command
+// points with the multiplier, enemies shoot back, the squad's humvee spreads its shots, a grenade dragged
+// from the HUD, a tank's shell, an explosive barrel and area damage hurt what they reach.
 using UnityEngine;
 using UnityEngine.StandIn;
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 // A mission scene as the levels hold it (also used by the boot camp and angry chickens tests): the prefabs
@@ -246,8 +248,13 @@ public class CombatTests : GameTest
 		CharacterEnemyNormal gunner = Mission.Enemy("Gunner", 3, new Vector3(20, 0, 15), 233);
 		gunner.isObserving = gunner.isAutoShootingOn = true;
 		gunner.enemyBehaveType = CharacterEnemyNormal.EnemyBehaveType.Stand;
+		Mission.Make("Music", Mission.Prefabs).AddComponent<AudioSource>();
+		AudioMusicManager music = Mission.Make("MusicManager", Mission.Level).AddComponent<AudioMusicManager>();
+		music.music = Mission.Find("Prefabs/Music");
+		music.audio = AudioClip.Create("battle", 60);
 		Mission.Activate(soldier.transform);
 		Frames(3);
+		Assert.True(GameObject.Find("Music(Clone)").audio.isPlaying);
 
 		KillByTapping(soldier, enemies[0]);
 		Assert.True(enemies[0].isDead);
@@ -271,6 +278,36 @@ public class CombatTests : GameTest
 		Frames(3);
 		Assert.True(soldier.isMoving);
 		Assert.Equal(enemies[5].transform, soldier.shootingTarget);
+		Assert.Empty(Runtime.Errors);
+	}
+
+	// a driving mission: the squad's humvee fires its round of five at an enemy, each shot turned off the aim by
+	// the shuffle bag's angle (up to 7 degrees either way)
+	[Fact]
+	public void TheSquadsHumveeSpreadsItsShotsAroundTheTarget()
+	{
+		GameObject features = Mission.Begin("Level9");
+		Mission.Find("Level/Settings").GetComponent<LevelSettings>().levelNumber = 9;
+		Mission.Make("LevelEnd", Mission.Level, "LevelEnd").AddComponent<LevelEndCheck>();
+		features.GetComponent<BulletStorage>().soldierHumveeBullet = Mission.Find("Prefabs/Bullet").gameObject;
+		CharacterEnemy enemy = Mission.Enemy("Enemy", 20, new Vector3(0, 0, 40), 180);
+		GameObject humvee = Mission.Make("Humvee", Mission.Level, "SoldierVehicle");
+		humvee.AddComponent<AudioSource>();
+		Mission.Make("Humvee/humvee/humvee_turret/humvee_gun/barrel", Mission.Level).AddComponent<AudioSource>();
+		SoldierTechnical technical = humvee.AddComponent<SoldierTechnical>();
+		technical.useTrigger = true;
+		technical.shootingCooldown = 0.1f;
+		technical.shootingTarget = enemy.transform;
+		technical.isShooting = true;
+		Mission.Activate(humvee.transform);
+		LevelStatics.isLevelGameOn = true;
+		Frames(20);
+
+		List<float> yaws = new List<float>();
+		foreach (BulletHit bullet in Object.FindObjectsOfType<BulletHit>())
+			if (bullet.isMoving && bullet.shooter == humvee.transform) yaws.Add(Mathf.Round(bullet.transform.eulerAngles.y));
+		Assert.Equal(5, yaws.Count);
+		Assert.True(yaws.Distinct().Count() > 1);
 		Assert.Empty(Runtime.Errors);
 	}
 
