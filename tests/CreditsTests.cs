@@ -89,9 +89,14 @@ public class CreditsTests : GameTest
 	public void ChapterIntroNamesTheChapterAndGoesToTheMenuWhenTheFadeEnds()
 	{
 		Application.SetStartLevel("chapter2_intro");
+		FlurryAgent.Init();
+		MenuProperties.campaignTotalTime = 600;
+		MenuProperties.menuTotalTime = 4000;
 		Intro(2);
 		Frames(2);
 		Assert.Equal("CHAPTER 2", GameObject.Find("Header").GetComponent<SpriteText>().Text);
+		// each time is sent in its own half-hour bucket, the menu's not in the campaign's
+		Assert.Contains("logEvent(Menu_Time, TIME_IN_HOURS_AFTER_OPERATION_1=1.0 - 1.5, False)", FlurryAndroid.Calls);
 		Assert.Equal("JUNGLE FEVER", GameObject.Find("Name").GetComponent<SpriteText>().Text);
 		Frames(150);
 		Assert.Equal("chapter2_intro", Application.loadedLevelName);

@@ -70,37 +70,37 @@ public class ChapterIntro : MonoBehaviour {
 	System.Collections.Generic.Dictionary<string,string> GetFlurryParameters(float time) {
 		System.Collections.Generic.Dictionary<string,string> parameters = new System.Collections.Generic.Dictionary<string, string>();
 		
-		if(MenuProperties.campaignTotalTime > -1 && MenuProperties.campaignTotalTime < 1800){
+		if(time > -1 && time < 1800){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"0.0 - 0.5");
-		} else if(MenuProperties.campaignTotalTime > 1800 && MenuProperties.campaignTotalTime < 3600){
+		} else if(time > 1800 && time < 3600){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"0.5 - 1.0");
-		} else if(MenuProperties.campaignTotalTime > 3600 && MenuProperties.campaignTotalTime < 5400){
+		} else if(time > 3600 && time < 5400){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"1.0 - 1.5");
-		} else if(MenuProperties.campaignTotalTime > 5400 && MenuProperties.campaignTotalTime < 7200){
+		} else if(time > 5400 && time < 7200){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"1.5 - 2.0");
-		} else if(MenuProperties.campaignTotalTime > 7200 && MenuProperties.campaignTotalTime < 9000){
+		} else if(time > 7200 && time < 9000){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"2.0 - 2.5");
-		} else if(MenuProperties.campaignTotalTime > 9000 && MenuProperties.campaignTotalTime < 10800){
+		} else if(time > 9000 && time < 10800){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"2.5 - 3.0");
-		} else if(MenuProperties.campaignTotalTime > 10800 && MenuProperties.campaignTotalTime < 12600){
+		} else if(time > 10800 && time < 12600){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"3.0 - 3.5");
-		} else if(MenuProperties.campaignTotalTime > 12600 && MenuProperties.campaignTotalTime < 14400){
+		} else if(time > 12600 && time < 14400){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"3.5 - 4.0");
-		} else if(MenuProperties.campaignTotalTime > 14400 && MenuProperties.campaignTotalTime < 16200){
+		} else if(time > 14400 && time < 16200){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"4.0 - 4.5");
-		} else if(MenuProperties.campaignTotalTime > 16200 && MenuProperties.campaignTotalTime < 18000){
+		} else if(time > 16200 && time < 18000){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"4.5 - 5.0");
-		} else if(MenuProperties.campaignTotalTime > 18000 && MenuProperties.campaignTotalTime < 19800){
+		} else if(time > 18000 && time < 19800){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"5.0 - 5.5");
-		} else if(MenuProperties.campaignTotalTime > 19800 && MenuProperties.campaignTotalTime < 21600){
+		} else if(time > 19800 && time < 21600){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"5.5 - 6.0");
-		} else if(MenuProperties.campaignTotalTime > 21600 && MenuProperties.campaignTotalTime < 23400){
+		} else if(time > 21600 && time < 23400){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"6.0 - 6.5");
-		} else if(MenuProperties.campaignTotalTime > 23400 && MenuProperties.campaignTotalTime < 25200){
+		} else if(time > 23400 && time < 25200){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"6.5 - 7.0");
-		} else if(MenuProperties.campaignTotalTime > 25200 && MenuProperties.campaignTotalTime < 27000){
+		} else if(time > 25200 && time < 27000){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"7.0 - 7.5");
-		} else if(MenuProperties.campaignTotalTime > 27000 && MenuProperties.campaignTotalTime < 28800){
+		} else if(time > 27000 && time < 28800){
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"7.5 - 8.0");
 		} else {
 			parameters.Add("TIME_IN_HOURS_AFTER_OPERATION_"+(chapterIntroNumber-1),"over 8.0");
