@@ -261,6 +261,9 @@ public class ShopTests : GameTest
 		Assert.Equal(bought ? 10f : 0f, GameSettings.camoArmorValue);
 		Assert.Equal(!bought, TopUpOffered("medal3"));
 		Assert.Equal(bought, !root);
+		// a uniform from 18 on, given as a gift, is worn too
+		PlayerPurchasedStuff.AddItem(PlayerPurchasedStuff.ItemType.uniform20);
+		Assert.Equal("Uniforms/uniform_20", GameSettings.camoTextureName);
 		Assert.Empty(Runtime.Errors);
 	}
 

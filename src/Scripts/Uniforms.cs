@@ -179,8 +179,21 @@ public static class Uniforms
 			GameSettings.camoAddedAccuracy = 0;
 			break;
 		case UniformTypes.UNIFORM10:
+		case UniformTypes.UNIFORM18:
+		case UniformTypes.UNIFORM19:
+		case UniformTypes.UNIFORM20:
+		case UniformTypes.UNIFORM21:
+		case UniformTypes.UNIFORM22:
+		case UniformTypes.UNIFORM23:
+		case UniformTypes.UNIFORM24:
+		case UniformTypes.UNIFORM25:
+		case UniformTypes.UNIFORM26:
+		case UniformTypes.UNIFORM27:
+		case UniformTypes.UNIFORM28:
+		case UniformTypes.UNIFORM29:
+		case UniformTypes.UNIFORM30:
 			// New uniform with no bonuses
-			selectedUniform = UniformTypes.UNIFORM10;
+			selectedUniform = uniform;
 			GameSettings.camoTextureName = GetUniformTexture(selectedUniform);
 			GameSettings.camoCommandPointsBonusValue = 0;
 			GameSettings.camoArmorValue = 0;
